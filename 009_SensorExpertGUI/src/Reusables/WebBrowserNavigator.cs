@@ -1,0 +1,60 @@
+/*
+ * Adds an attached CurrentPage property to a Frame. Setting the property resolves the string
+ * against the process working directory and navigates the Frame to that file. Any failure is
+ * written to the console and the Frame keeps its current page.
+ */
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SensorExpertGUI.Reusables
+{
+    public class WebBrowserNavigator
+    {
+        public static readonly DependencyProperty CurrentPageProperty =
+            DependencyProperty.RegisterAttached("CurrentPage",
+                typeof(string),
+                typeof(WebBrowserNavigator),
+                new PropertyMetadata(OnCurrentPageChanged));
+
+
+        public static string GetCurrentPage(DependencyObject dependencyObject)
+        {
+            //Get the DependencyProperty value
+            return (string)dependencyObject.GetValue(CurrentPageProperty);
+        }
+
+        public static void SetCurrentPage(DependencyObject dependencyObject, string currentpage)
+        {
+            //Set the DependencyProperty value
+            dependencyObject.SetValue(CurrentPageProperty, currentpage);
+        }
+
+        /// <summary>
+        /// Runs only when the value actually changes, so assigning the same page again does not
+        /// reload it. The target must be a Frame, and the cast sits outside the try, so its failure
+        /// is not caught here.
+        /// </summary>
+        private static void OnCurrentPageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            Frame typedd = (Frame)d;
+
+            try
+            {
+                // A relative value such as Help\index.html is appended to the working directory.
+                // Path.Combine returns an absolute value unchanged. A null value throws and is
+                // caught below.
+                Uri currentPage = new Uri(Path.Combine(Directory.GetCurrentDirectory(), ((string)e.NewValue)));
+                if (currentPage.OriginalString != string.Empty)
+                {
+                    typedd.Navigate(currentPage);
+                }
+            }
+            catch(Exception ex)
+            {
+                Console.WriteLine("Problem in Navigation " + ex.Message);
+            }
+        }
+    }
+}

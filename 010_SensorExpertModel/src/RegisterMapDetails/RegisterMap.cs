@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+
+namespace SensorExpertModel.RegisterMapDetails
+{
+    /// <summary>
+    /// <para>Represent an entry on the  register map sheet</para>
+    /// </summary>
+    public class RegisterMap
+    {
+        #region Constructor
+
+        /// <summary>
+        /// <para>Initializes a new instance of the <see cref="RegisterMap" /> class.</para>
+        /// </summary>
+        public RegisterMap()
+        {
+
+        }
+
+        /// <summary>
+        /// <para>Initializes a new instance of the <see cref="RegisterMap" /> class.</para>
+        /// </summary>
+        public RegisterMap(RegisterMap reg, bool isCopyValue = false, bool isCopyFields = true)
+        {
+            this.Address = reg.Address;
+            this.BlockName = reg.BlockName;
+            this.Description = reg.Description;
+            this.Fields = new List<Field>();
+            if (isCopyFields)
+            {
+                foreach (var field in reg.Fields)
+                {
+                    var copyField = new Field(field, isCopyValue);
+                    copyField.RegisterReference = this;
+                    this.Fields.Add(copyField);
+                }
+            }
+            this.Id = reg.Id;
+            this.Mode = reg.Mode;
+            this.Name = reg.Name;
+            this.RegisterSize = reg.RegisterSize;
+            if (isCopyValue)
+            {
+                this.RegisterValue = reg.RegisterValue;
+            }
+        }
+
+        #endregion
+
+        #region Properties
+
+        public long Address
+        {
+            get; set;
+        }
+
+        public string BlockName
+        {
+            get;
+            set;
+        }
+
+        public string Description
+        {
+            get;
+            set;
+        }
+
+        public List<Field> Fields
+        {
+            get;
+            set;
+        }
+
+        public string Id
+        {
+            get;
+            set;
+        }
+
+        public string Mode
+        {
+            get;
+            set;
+        }
+
+        public string Name
+        {
+            get;
+            set;
+        }
+
+        public int RegisterSize
+        {
+            get;
+            set;
+        }
+
+        private long registerValue;
+        public long RegisterValue
+        {
+            get
+            {
+                return this.registerValue;
+            }
+            set
+            {
+                if (this.registerValue != value)
+                {
+                    this.registerValue = value;
+                    if (this.Fields != null)
+                    {
+                        foreach (var field in this.Fields)
+                        {
+                            field.UpdateFieldOnRegisterUpdate(value);
+                        }
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region Methods
+
+        public void UpdateRegisterOnFieldUpdate(double fieldControlValue, int fieldStartBit, int fieldStopBit)
+        {
+            char[] charArray = Convert.ToString(this.RegisterValue, 2).PadLeft(this.RegisterSize, '0').ToCharArray();
+            Array.Reverse(charArray);
+            char[] controlCharArray = Convert.ToString((long)fieldControlValue, 2).PadLeft((fieldStopBit - fieldStartBit) + 1, '0').ToCharArray();
+            Array.Reverse(controlCharArray);
+            int fieldSize = (fieldStopBit - fieldStartBit) + 1;
+            if (controlCharArray.Length <= fieldSize)
+            {
+                int count1 = 0;
+                for (int count = fieldStartBit; count <= fieldStopBit; count++)
+                {
+                    charArray[count] = controlCharArray[count1++];
+                }
+                Array.Reverse(charArray);
+                this.RegisterValue = Convert.ToInt64(new string(charArray), 2);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+namespace SensorExpertModel.Tools
+{
+    public enum ToolGroupType
+    {
+        MeasurementTechnique,
+
+        NormalTool,
+
+        SwitchMatrix
+    }
+
+}

@@ -1,0 +1,4 @@
+namespace Technique.Amperometry
+{
+    public enum TechniqueVariant { AD5940Basic,MeasureWare };
+}
