@@ -36,7 +36,7 @@ namespace Technique.FourWireImpedance
 
         #region Constructors
         public FourWireImpedanceMeasurementOptions() :
-            base(MeasurementTechnique.None)
+            base(MeasurementTechnique.FourWireImpedance)
         {
             _size += BitConverter.GetBytes(BiaODR).Length;
             _size += BitConverter.GetBytes(NumOfData).Length;

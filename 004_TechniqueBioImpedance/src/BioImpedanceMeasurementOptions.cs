@@ -10,7 +10,7 @@ namespace Technique.BioImpedance
         public float PlaceHolderValue1 { get; set; }
         public float PlaceHolderValue2 { get; set; }
 
-        public BioImpedanceMeasurementOptions() : base(MeasurementTechnique.PlaceHolderTechnique)
+        public BioImpedanceMeasurementOptions() : base(MeasurementTechnique.BioImpedance)
         {
             _size += BitConverter.GetBytes(PlaceHolderValue1).Length + BitConverter.GetBytes(PlaceHolderValue2).Length;
         }

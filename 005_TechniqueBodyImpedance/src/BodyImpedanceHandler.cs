@@ -190,7 +190,6 @@ namespace Technique.BodyImpedance
                             {
                                 foreach (SubToolValues stepVals in step.StepValues)
                                 {
-                                    if (step.Visibility != 0)
                                     {
                                         string subToolName = stepVals.SubToolName;
                                         switch (subToolName)

@@ -62,7 +62,7 @@ namespace TargetInterface
 
         public MeasurementTechnique GetTechniqueAtIndex( SequenceSpec.SequenceSpec sequenceSpec, int index = 0 )
         {
-            MeasurementTechnique technique = MeasurementTechnique.OCP;  // OCP is the default behavior of the DPP.
+            MeasurementTechnique technique = MeasurementTechnique.OpenCircuitPotential;  // OCP is the default behavior of the DPP.
 
             if ( sequenceSpec != null )
             {

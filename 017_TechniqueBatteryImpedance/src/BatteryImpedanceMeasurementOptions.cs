@@ -6,7 +6,7 @@ namespace Technique.BatteryImpedance
 {
     public class BatteryImpedanceMeasurementOptions : MeasurementOptions
     {
-        public BatteryImpedanceMeasurementOptions() : base(MeasurementTechnique.BATIMPD ) 
+        public BatteryImpedanceMeasurementOptions() : base(MeasurementTechnique.BatteryImpedance ) 
         {
             _size += System.BitConverter.GetBytes(BatODR).Length;
             _size += System.BitConverter.GetBytes(NumOfData).Length;

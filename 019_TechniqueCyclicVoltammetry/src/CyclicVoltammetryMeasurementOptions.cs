@@ -44,7 +44,7 @@ namespace Technique.CyclicVoltammetry
         /// <summary>
         /// Constructor for CV Measurement Options - initialise values based on the variant
         /// </summary>
-        public CyclicVoltammetryMeasurementOptions() : base(MeasurementTechnique.CV)
+        public CyclicVoltammetryMeasurementOptions() : base(MeasurementTechnique.CyclicVoltammetry)
         {
             this.variant = (TechniqueVariant)(int)Properties.Settings.Default.TechniqueVariant;
 

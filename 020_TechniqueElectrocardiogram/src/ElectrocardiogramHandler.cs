@@ -36,7 +36,7 @@ namespace Technique.Electrocardiogram
             #endregion
 
             gd.CreateInfoPanelItems(
-            infoLabels: new string[] {
+            new string[] {
                 "Acquired Samples",
                 "Time Elapsed (s)",
             }
@@ -68,7 +68,7 @@ namespace Technique.Electrocardiogram
                     vnow = (uint)ttt;
 
                     gd.UpdateValueItem(
-                            newValues: new float[] {
+                            new float[] {
                             ttt,
                             readings},
                             index: i);

@@ -31,7 +31,7 @@ namespace Technique.Electrocardiogram
         {
             _size += BitConverter.GetBytes(AdcPgaGain).Length;
             _size += BitConverter.GetBytes(ADCSinc3Osr).Length;
-            _size += BitConverter.GetBytes(ADCSinc3Osr).Length;
+            _size += BitConverter.GetBytes(ADCSinc2Osr).Length;
 
             //Change values to desired ones
             AdcPgaGain = 0x00;

@@ -1,6 +1,5 @@
 using System;
 using Technique.Common;
-using Utilities.StreamUtilities;
 using SequenceSpec;
 using Utilities.Feedback;
 

@@ -6,7 +6,7 @@ namespace Technique.ElectrodermalActivity
 {
     public class ElectrodermalActivityMeasurementOptions : MeasurementOptions
     {
-        public ElectrodermalActivityMeasurementOptions() : base(MeasurementTechnique.Bioz)
+        public ElectrodermalActivityMeasurementOptions() : base(MeasurementTechnique.ElectrodermalActivity)
         {
             _size += BitConverter.GetBytes(BioElecBoard).Length;
             _size += BitConverter.GetBytes(EDAODR).Length;

@@ -1,6 +1,5 @@
 using Technique.Common;
 using System.Collections.Generic;
-using Technique.Common.Extensions;
 using Technique.SquareWaveVoltammetry.Properties;
 
 
@@ -152,8 +151,8 @@ namespace Technique.SquareWaveVoltammetry
                                 break;
                         }
 
-                        gd.UpdateInfoPanelItem("Current (μA)", gs.FirmwareResults[0].ToString("0.000"));
-                        gd.UpdateInfoPanelItem("Time (s)", gs.FirmwareResults[2].ToString("0"));
+                        gd.UpdateInfoPanelItem("Current (μA)", gs.FirmwareResults[resultsIndex + (int)ResultsOffset.Current].ToString("0.000"));
+                        gd.UpdateInfoPanelItem("Time (s)", gs.FirmwareResults[resultsIndex + (int)ResultsOffset.SampleTime].ToString("0"));
 
                     }
 

@@ -1,0 +1,9 @@
+namespace Utilities.JSONParser
+{
+    /// <summary>
+    /// Reads the application's JSON data files.
+    /// </summary>
+    public class JSONParserEngine
+    {
+    }
+}
