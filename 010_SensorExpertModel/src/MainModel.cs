@@ -344,7 +344,6 @@ namespace SensorExpertModel
                     IToolControl tool = ToolModelTypeFinder.GetToolViewModelTypeByName(toolItem.Stepname);
                     tool.ToolName = toolItem.Stepname;
                     defaultTools.Add(tool);
-                    break;
                 }
 
                 DefaultSeqeunceDetails.DefaultToolHelpPath = sequence.Measurementsteps.DefaultHelpLink;

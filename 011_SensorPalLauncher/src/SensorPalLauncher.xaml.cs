@@ -97,11 +97,11 @@ namespace SensorPal.Launcher
                 // A check or a download shows the overlay, and only a download also shows the
                 // cancel button. Any other busy value means the work has ended, so the overlay and
                 // the cancel button are hidden and availability is recomputed.
-                if (updaterBusy == UpdaterBusy.CheckForUpdate ||  updaterBusy == UpdaterBusy.DownloadingFiles)
+                if (updaterBusy == UpdaterBusy.Busy ||  updaterBusy == UpdaterBusy.Downloading)
                 {
                     BusyIndicator.IsBusy = true;
 
-                    if (updaterBusy == UpdaterBusy.DownloadingFiles)
+                    if (updaterBusy == UpdaterBusy.Downloading)
                     {
                         //Enable the cancel download button
                         this.CancelDownloadButton.Visibility = Visibility.Visible; 
@@ -124,16 +124,16 @@ namespace SensorPal.Launcher
         {
             Task.Run(new Action(() =>
             {
-                // Calls RunUpdateCheck only while the updater reports Start and spins otherwise,
-                // until the updater reaches WaitForApplicationToClose. The loop relies on the
-                // updater advancing its own state.
+                // Calls RunUpdateCheck while the updater reports Start. A check ends in Verify (an
+                // update is available) or Terminate, so the loop ends once the updater has left
+                // Start.
                 do
                 {
                     if (updater.CurrentState == State.Start)
                     {
                         updater.RunUpdateCheck();
                     }
-                } while (updater.CurrentState != State.WaitForApplicationToClose);
+                } while (updater.CurrentState == State.Start);
 
                 // After a two-second pause the version texts are refreshed once more.
                 // UpdateVersionDisplays posts to the dispatcher, so calling it from this worker is
@@ -145,7 +145,7 @@ namespace SensorPal.Launcher
         }
         private void CreateInstallDir()
         {
-            string directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), $"Fabrikam Instruments\\{FTPAccess.applicationName}\\");
+            string directory = FTPAccess.appDataFolderPath;
             if (!Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
@@ -154,9 +154,8 @@ namespace SensorPal.Launcher
             // This is a place where we can store state information between sessions (currently only used to know 
             // how to uninstall ourselves).
             string filename = "install_dir.txt";
-            // The directory string ends in a separator, so plain concatenation yields a valid
-            // path.
-            string fullfilepath = $@"{directory}{filename}";
+            // The same place InstallationProcess reads it from.
+            string fullfilepath = Path.Combine(directory, filename);
 
             try
             {

@@ -20,6 +20,7 @@ namespace SensorPal.Update
         public static string installerFolderName = Properties.Settings.Default.FtpInstallerFolderName;
         public static string username = Properties.Settings.Default.FtpUserName;
         public static string password = Properties.Settings.Default.FtpPassWord;
+        public static string ftpHost = Properties.Settings.Default.FtpHost; //"ftp.northwind.example", may carry ":port"
         #endregion
 
         public static string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -53,8 +54,8 @@ namespace SensorPal.Update
 
         public static FTPJSONStructure GetInfoFile()
         {
-            ftpUrl = string.Format("ftp://{0}{1}ftp.northwind.example/{2}/{3}/{4}",
-                username, @"@", ftpParentUrl, applicationName, fileName);
+            ftpUrl = string.Format("ftp://{0}{1}{5}/{2}/{3}/{4}",
+                username, @"@", ftpParentUrl, applicationName, fileName, ftpHost);
 
             FtpWebRequest request = (FtpWebRequest)WebRequest.Create(ftpUrl);
             request.Method = WebRequestMethods.Ftp.DownloadFile;
@@ -88,8 +89,8 @@ namespace SensorPal.Update
         {
             FTPJSONStructure info = GetInfoFile();
 
-            ftpUrl = string.Format("ftp://{0}{1}ftp.northwind.example/{2}/{3}/{4}/{5}",
-                username, @"@", ftpParentUrl, applicationName, installerFolderName, info.ApplicationVersion.LatestFileName);
+            ftpUrl = string.Format("ftp://{0}{1}{6}/{2}/{3}/{4}/{5}",
+                username, @"@", ftpParentUrl, applicationName, installerFolderName, info.ApplicationVersion.LatestFileName, ftpHost);
 
             NetworkCredential credentials = new NetworkCredential(username, password);
 
@@ -146,8 +147,8 @@ namespace SensorPal.Update
         {
             FTPJSONStructure info = GetInfoFile();
 
-            ftpUrl = string.Format("ftp://{0}{1}ftp.northwind.example/{2}/{3}/{4}",
-                username, @"@", ftpParentUrl, firmwareFolderName, info.FirmwareVersion.LatestFileName);
+            ftpUrl = string.Format("ftp://{0}{1}{5}/{2}/{3}/{4}",
+                username, @"@", ftpParentUrl, firmwareFolderName, info.FirmwareVersion.LatestFileName, ftpHost);
 
             NetworkCredential credentials = new NetworkCredential(username, password);
 

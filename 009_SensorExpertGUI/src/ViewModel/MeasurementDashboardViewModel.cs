@@ -23,6 +23,7 @@ using SensorExpertGUI.ViewModel.Dialogs.Firmware;
 using SensorExpertGUI.ViewModel.Dialogs.Service;
 using SensorExpertGUI.ViewModel.ToolViewModels;
 using SensorExpertModel;
+using RegisterMapDetails = SensorExpertModel.RegisterMapDetails;
 using Utilities;
 using Utilities.DialogService;
 using Utilities.Feedback;
@@ -462,7 +463,7 @@ namespace SensorExpertGUI.ViewModel
             {
                 isRegisterFound = false;
                 string address = registerSequence[index][2].ToString("X8").Substring(5);
-                regiserContent += "\r\n 0x" + registerSequence[index][1].ToString("X8") + " ;   /*";
+                regiserContent += "\r\n 0x" + registerSequence[index][1].ToString("X8") + " ,   /*";
                 foreach (KeyValuePair<string, RegisterMapDetails.RegisterMap> mapDetails in this.main.RegisterDetails)
                 {
                     if (mapDetails.Value.Address.ToString("X3") == address)

@@ -55,14 +55,11 @@ namespace SensorExpertGUI.ViewModel
             foreach (IToolControl tool in sequence.CurrentSequence)
             {
                 ToolViewModel toolViewModel = ToolViewModelTypeFinder.GetToolType(tool);
-                CurrentSequenceTools.Clear();
                 CurrentSequenceTools.Add(toolViewModel);
-                if ((this.sequence.CurrentMeasurementTechnique != null) && (toolViewModel.ToolName == this.sequence.CurrentMeasurementTechnique))
+                if (toolToSelect == null && (this.sequence.CurrentMeasurementTechnique != null) && (toolViewModel.ToolName == this.sequence.CurrentMeasurementTechnique))
                 {
                     toolToSelect = toolViewModel;
-                    break;
                 }
-                break;
             }
 
             // Falls back to the first entry, so CurrentSequence must hold at least one tool;
@@ -178,6 +175,7 @@ namespace SensorExpertGUI.ViewModel
             List<string> subToolValueAndUnit = new List<string>();
             foreach (IToolControl tool in measurementParam.CurrentSequence)
             {
+                subToolValueAndUnit = new List<string>();
                 subToolValueAndUnit.Add(string.Empty);
                 subToolParam.Add(tool.ToolName, subToolValueAndUnit);
                 foreach (ISubTool subTool in ((NormalToolControl)tool).SubTools)
@@ -235,8 +233,6 @@ namespace SensorExpertGUI.ViewModel
         {
             var tvm = (ToolViewModel)data;
             ToolViewModel newvm = ToolViewModelTypeFinder.GetToolType(sequence.GetNewToolRegisterMapFromToolBox(tvm.ToolName, false));
-            currentsequence.Clear();
-            sequence.CurrentSequence.Clear();
             // Index -1 means append at the end; otherwise the new tool goes to that position in
             // both lists.
             if (index == -1)

@@ -15,65 +15,65 @@ namespace SensorExpertGUI.ViewModel
         public static ToolViewModel GetToolType(IToolControl tool)
         {
             // Enum.Parse is case-sensitive and throws ArgumentException when the class name is not
-            // a ToolType member. Example: an instance of CyclicVoltammetryToolControl parses to
-            // ToolType.CyclicVoltammetryToolControl and yields a
+            // a ToolType member. Example: an instance of CyclicVoltammetry parses to
+            // ToolType.CyclicVoltammetry and yields a
             // CyclicVoltammetryTechniqueViewModel.
             ToolType tooltype = (ToolType)Enum.Parse(typeof(ToolType), tool.GetType().Name);
             switch (tooltype)
             {
-                case ToolType.BatteryImpedanceToolControl:
+                case ToolType.BatteryImpedance:
                     return new BatteryImpedanceTechniqueViewModel(tool);
-                case ToolType.ChronoAmperometricDetectionToolControl:
+                case ToolType.ChronoAmperometry:
                     return new ChronoAmperometricDetectionTechniqueViewModel(tool);
-                case ToolType.AmperometricDetectionToolControl:
+                case ToolType.Amperometry:
                     return new AmperometricDetectionTechniqueViewModel(tool);
-                case ToolType.OpenCircuitPotentialToolControl:
+                case ToolType.OpenCircuitPotential:
                     return new OpenCircuitPotentialTechniqueViewModel(tool);
                 // Several view model names differ from their control names, so search by case
                 // label rather than by name when tracing a control.
-                case ToolType.ComplexImpedanceToolControl:
+                case ToolType.Impedance:
                     return new ImpedanceTechniqueViewModel(tool);
-                case ToolType.BodyImpedanceToolControl:
+                case ToolType.BodyImpedance:
                     return new BodyImpedanceTechniqueViewModel(tool);
-                case ToolType.ThreeWireImpedanceToolControl:
+                case ToolType.ThreeWireImpedance:
                     return new ThreeWireImpedanceTechniqueViewModel(tool);
-                case ToolType.FourWireImpedanceToolControl:
+                case ToolType.FourWireImpedance:
                     return new FourWireImpedanceTechniqueViewModel(tool);
-                case ToolType.BioImpedanceToolControl:
+                case ToolType.BioImpedance:
                     return new BioImpedanceTechniqueViewModel(tool);
-                case ToolType.ElectrocardiogramToolControl:
+                case ToolType.Electrocardiogram:
                     return new ElectrocardiogramTechniqueViewModel(tool);
-                case ToolType.ElectrodermalActivityToolControl:
+                case ToolType.ElectrodermalActivity:
                     return new ElectrodermalActivityTechniqueViewModel(tool);
-                case ToolType.LinearSweepVoltammetryToolControl:
+                case ToolType.LinearSweepVoltammetry:
                     return new LinearSweepVoltammetryTechniqueViewModel(tool);
-                case ToolType.CyclicVoltammetryToolControl:
+                case ToolType.CyclicVoltammetry:
                     return new CyclicVoltammetryTechniqueViewModel(tool);
-                case ToolType.SquareWaveVoltammetryToolControl:
+                case ToolType.SquareWaveVoltammetry:
                     return new SquareWaveVoltammetryTechniqueViewModel(tool);
-                case ToolType.CellConfigToolControl:
+                case ToolType.ElectrodeConfig:
                     return new ElectrodeConfigViewModel(tool);
-                case ToolType.CellOffToolControl:
+                case ToolType.CellOff:
                     return new CellOffViewModel(tool);
-                case ToolType.CellOnTOolControl:
+                case ToolType.CellOn:
                     return new CellOnViewModel(tool);
                 case ToolType.MMRRegister:
                     return new MMRRegisterViewModel(tool);
-                case ToolType.FilterToolControl:
+                case ToolType.Filtering:
                     return new FilteringViewModel(tool);
-                case ToolType.FilterControl:
+                case ToolType.Attenuation:
                     return new AttenuationViewModel(tool);
-                case ToolType.DftToolControl:
+                case ToolType.DFT:
                     return new DFTViewModel(tool);
-                case ToolType.ResistancePotentiometerToolControl:
+                case ToolType.Resistance:
                     return new ResistanceViewModel(tool);
-                case ToolType.ShuntControl:
+                case ToolType.Shunt:
                     return new ShuntViewModel(tool);
-                case ToolType.SwitchMatrixToolControl:
+                case ToolType.SwitchMatrix:
                     return new SwitchMatrixViewModel(tool);
-                case ToolType.BwHighLimitFilterControl:
+                case ToolType.HighBandwidth:
                     return new HighBandwidthViewModel(tool);
-                case ToolType.BwLowLimitFilterControl:
+                case ToolType.LowBandwidth:
                     return new LowBandwidthViewModel(tool);
                 // ToolType members without a case yield null, and that null is stored in whatever
                 // list the caller builds.

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace SensorExpertModel.RegisterMapDetails
 {
@@ -73,6 +74,7 @@ namespace SensorExpertModel.RegisterMapDetails
         /// <summary>
         /// <para>RegisterReference</para>
         /// </summary>
+        [IgnoreDataMember]
         public RegisterMap RegisterReference
         {
             get;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace SensorExpertModel.RegisterMapDetails
 {
@@ -35,6 +36,7 @@ namespace SensorExpertModel.RegisterMapDetails
         }
 
         #region Properties
+        [IgnoreDataMember]
         public Field FieldReference
         {
             get;

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace SensorExpertModel.RegisterMapDetails
 {
     /// <summary>
     /// <para>Represent an entry on the  register map sheet</para>
     /// </summary>
+    [DataContract]
     public class RegisterMap
     {
         #region Constructor
@@ -50,53 +52,62 @@ namespace SensorExpertModel.RegisterMapDetails
 
         #region Properties
 
+        [DataMember]
         public long Address
         {
             get; set;
         }
 
+        [DataMember]
         public string BlockName
         {
             get;
             set;
         }
 
+        [DataMember]
         public string Description
         {
             get;
             set;
         }
 
+        [DataMember]
         public List<Field> Fields
         {
             get;
             set;
         }
 
+        [DataMember]
         public string Id
         {
             get;
             set;
         }
 
+        [DataMember]
         public string Mode
         {
             get;
             set;
         }
 
+        [DataMember]
         public string Name
         {
             get;
             set;
         }
 
+        [DataMember]
         public int RegisterSize
         {
             get;
             set;
         }
 
+        [DataMember(Name = "RegisterValue")]
         private long registerValue;
         public long RegisterValue
         {
@@ -123,6 +134,19 @@ namespace SensorExpertModel.RegisterMapDetails
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Restores the back references of the fields, which are not serialized
+        /// </summary>
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            foreach (var field in this.Fields)
+            {
+                field.RegisterReference = this;
+                field.FieldControl.FieldReference = field;
+            }
+        }
 
         public void UpdateRegisterOnFieldUpdate(double fieldControlValue, int fieldStartBit, int fieldStopBit)
         {

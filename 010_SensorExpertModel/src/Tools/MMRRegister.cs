@@ -7,6 +7,7 @@ namespace SensorExpertModel.Tools
     /// <summary>
     /// MMR Tool
     /// </summary>
+    [KnownType(typeof(SubToolMap))]
     [DataContract]
     public class MMRRegister : IToolControl
     {
@@ -47,6 +48,7 @@ namespace SensorExpertModel.Tools
             ToolIcon = mmr.ToolIcon;
             ToolName = mmr.ToolName;
             ToolHelpPath = mmr.ToolHelpPath;
+            ToolStatus = mmr.ToolStatus;
         }
 
         #region Properties

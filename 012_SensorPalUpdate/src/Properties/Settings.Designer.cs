@@ -98,6 +98,18 @@ namespace SensorPal.Update.Properties {
                 this["FtpFirmwareFolderName"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("ftp.northwind.example")]
+        public string FtpHost {
+            get {
+                return ((string)(this["FtpHost"]));
+            }
+            set {
+                this["FtpHost"] = value;
+            }
+        }
     }
 }
 

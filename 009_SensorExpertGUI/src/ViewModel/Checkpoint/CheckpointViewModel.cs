@@ -5,7 +5,6 @@
  */
 using System.Collections.Generic;
 using Utilities;
-using Utilities.Enums;
 using SensorExpertModel;
 using SensorExpertModel.Structures;
 using SensorExpertModel.SensorData;

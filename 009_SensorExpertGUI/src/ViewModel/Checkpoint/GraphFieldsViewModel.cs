@@ -5,7 +5,6 @@
  * after the data changes so that bound views re-read all eight properties.
  */
 using Utilities;
-using Utilities.Enums;
 using SensorExpertModel;
 using SensorExpertModel.Structures;
 using SensorExpertModel.SensorData;
