@@ -344,7 +344,7 @@ namespace SensorExpertModel
                 }
                 else if (tool is SwitchMatrixToolControl switchMatrixTool)
                 {
-                    step.StepValues = (switchMatrixTool.SwitchMatrixLogicReference ?? new SwitchMatrixLogic.SwitchMatrixLogic(switchMatrixTool.SVGFilePath)).GetSubToolValues();
+                    step.StepValues = GetSwitchMatrixValues(switchMatrixTool);
                 }
                 else if (tool is MMRRegister mmrTool)
                 {
@@ -356,6 +356,14 @@ namespace SensorExpertModel
                 sequenceSpec.SequenceSteps.Add(step);
             }
             return sequenceSpec;
+        }
+
+        /// <summary>
+        /// The switch values of a switch-matrix tool (a method of its own: SwitchMatrixLogic needs WPF, loaded only here)
+        /// </summary>
+        private static List<SubToolValues> GetSwitchMatrixValues(SwitchMatrixToolControl tool)
+        {
+            return (tool.SwitchMatrixLogicReference ?? new SwitchMatrixLogic.SwitchMatrixLogic(tool.SVGFilePath)).GetSubToolValues();
         }
 
         /// <summary>

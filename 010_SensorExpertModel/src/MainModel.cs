@@ -269,6 +269,7 @@ namespace SensorExpertModel
 
             currentCheckpoint = checkPoint;
 
+            CurrentRawRegisterData = new List<long>();
             checkPoint.RawRegisterData = CurrentRawRegisterData;            
             AddGraphPlotsData(checkPoint);
 

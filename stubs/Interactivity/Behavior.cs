@@ -1,8 +1,8 @@
 /*
  * Stand-in for the Blend SDK's System.Windows.Interactivity behaviors: a behavior is attached to one
  * element through the Interaction.Behaviors attached collection and gets OnAttached/OnDetaching calls.
- * Behaviors and triggers are Freezables held in a property of the element, so bindings inside them
- * find the element's DataContext.
+ * Behaviors are Freezables held in a property of the element, so bindings inside them find the
+ * element's DataContext.
  */
 using System.Collections.Specialized;
 using System.Windows;
@@ -13,9 +13,9 @@ using System.Windows.Markup;
 namespace System.Windows.Interactivity
 {
     /// <summary>
-    /// Something that is attached to one element at a time.
+    /// A behavior of any element, attached to one element at a time.
     /// </summary>
-    public abstract class AttachableBase : Freezable
+    public abstract class Behavior : Freezable
     {
         protected DependencyObject AssociatedObject { get; private set; }
 
@@ -46,13 +46,6 @@ namespace System.Windows.Interactivity
     }
 
     /// <summary>
-    /// A behavior of any element.
-    /// </summary>
-    public abstract class Behavior : AttachableBase
-    {
-    }
-
-    /// <summary>
     /// A behavior of an element of type T.
     /// </summary>
     public abstract class Behavior<T> : Behavior where T : DependencyObject
@@ -61,13 +54,13 @@ namespace System.Windows.Interactivity
     }
 
     /// <summary>
-    /// Items attached to the owner element: each one added is attached, each one removed detached.
+    /// The behaviors of one element: each one added is attached to it, each one removed detached.
     /// </summary>
-    public class AttachableCollection<T> : FreezableCollection<T> where T : AttachableBase
+    public class BehaviorCollection : FreezableCollection<Behavior>
     {
         DependencyObject owner;
 
-        public AttachableCollection()
+        public BehaviorCollection()
         {
             ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
@@ -75,9 +68,9 @@ namespace System.Windows.Interactivity
         internal void Attach(DependencyObject element)
         {
             owner = element;
-            foreach (T item in this)
+            foreach (Behavior behavior in this)
             {
-                item.Attach(owner);
+                behavior.Attach(owner);
             }
         }
 
@@ -89,44 +82,33 @@ namespace System.Windows.Interactivity
             }
             if (e.OldItems != null)
             {
-                foreach (T item in e.OldItems)
+                foreach (Behavior behavior in e.OldItems)
                 {
-                    item.Detach();
+                    behavior.Detach();
                 }
             }
             if (e.NewItems != null)
             {
-                foreach (T item in e.NewItems)
+                foreach (Behavior behavior in e.NewItems)
                 {
-                    item.Attach(owner);
+                    behavior.Attach(owner);
                 }
             }
         }
 
         protected override Freezable CreateInstanceCore()
         {
-            return (Freezable)Activator.CreateInstance(GetType());
+            return new BehaviorCollection();
         }
     }
 
-    public class BehaviorCollection : AttachableCollection<Behavior>
-    {
-    }
-
-    public class TriggerCollection : AttachableCollection<TriggerBase>
-    {
-    }
-
     /// <summary>
-    /// The attached collections, created on first read (XAML adds to what GetBehaviors/GetTriggers return).
+    /// The attached behavior collection, created on first read (XAML adds to what GetBehaviors returns).
     /// </summary>
     public static class Interaction
     {
         static readonly DependencyProperty BehaviorsProperty = DependencyProperty.RegisterAttached("ShadowBehaviors",
             typeof(BehaviorCollection), typeof(Interaction), new PropertyMetadata(null));
-
-        static readonly DependencyProperty TriggersProperty = DependencyProperty.RegisterAttached("ShadowTriggers",
-            typeof(TriggerCollection), typeof(Interaction), new PropertyMetadata(null));
 
         public static BehaviorCollection GetBehaviors(DependencyObject obj)
         {
@@ -138,18 +120,6 @@ namespace System.Windows.Interactivity
                 behaviors.Attach(obj);
             }
             return behaviors;
-        }
-
-        public static TriggerCollection GetTriggers(DependencyObject obj)
-        {
-            TriggerCollection triggers = (TriggerCollection)obj.GetValue(TriggersProperty);
-            if (triggers == null)
-            {
-                triggers = new TriggerCollection();
-                obj.SetValue(TriggersProperty, triggers);
-                triggers.Attach(obj);
-            }
-            return triggers;
         }
     }
 }

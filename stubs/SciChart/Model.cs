@@ -20,19 +20,15 @@ namespace SciChart.Data.Model
     /// </summary>
     public class DoubleRange : IRange
     {
-        public DoubleRange()
-        {
-        }
-
         public DoubleRange(double min, double max)
         {
             Min = min;
             Max = max;
         }
 
-        public double Min { get; set; }
+        public double Min { get; }
 
-        public double Max { get; set; }
+        public double Max { get; }
     }
 }
 

@@ -4,7 +4,9 @@
  */
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace Telerik.Windows.Controls
 {
@@ -46,6 +48,29 @@ namespace Telerik.Windows.Controls
 
         public static readonly DependencyProperty IconProperty = DependencyProperty.Register("Icon",
             typeof(object), typeof(RadMenuItem), new PropertyMetadata(null));
+
+        public RadMenuItem()
+        {
+            // Shows a check mark while checked, then the header.
+            var check = new FrameworkElementFactory(typeof(TextBlock));
+            check.SetValue(TextBlock.TextProperty, "\u2713 ");
+            check.SetBinding(VisibilityProperty, new Binding("IsChecked")
+            {
+                RelativeSource = RelativeSource.TemplatedParent,
+                Converter = new BooleanToVisibilityConverter()
+            });
+            var header = new FrameworkElementFactory(typeof(ContentPresenter));
+            header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
+            var panel = new FrameworkElementFactory(typeof(StackPanel));
+            panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            panel.AppendChild(check);
+            panel.AppendChild(header);
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, Brushes.Transparent);
+            border.SetValue(Border.PaddingProperty, new Thickness(8, 3, 8, 3));
+            border.AppendChild(panel);
+            Template = new ControlTemplate(typeof(RadMenuItem)) { VisualTree = border };
+        }
 
         public event RadRoutedEventHandler Click
         {
