@@ -1,19 +1,18 @@
 using System.Collections.Generic;
 using System.Linq;
-using SensorExpertGUI.DragAndDropBehavior;
 using SensorExpertGUI.ViewModel;
 using SensorExpertGUI.ViewModel.ToolViewModels;
 using SensorExpertModel;
-using SensorExpertModel.SequenceValidation;
 using SensorExpertModel.Tools;
-using Utilities.Feedback;
 using Xunit;
 
 namespace Gui.Tests
 {
     /// <summary>
-    /// The work area as the dashboard builds it: a MeasurementSequenceViewModel over a model sequence
-    /// "Cell On" (locked), "Amperometry", with a toolbox of two groups and the rule "one technique at most".
+    /// The work area as the dashboard builds it: a MeasurementSequenceViewModel over the model sequence "Cell On"
+    /// (locked), "Amperometry" (Potential), "Filtering" (Gain), with a toolbox of two groups. Drop, Rearrange,
+    /// delete and undo report through MeasurementDashboardViewModel.Feedback, a class Mono cannot load (it holds a
+    /// WPF Window field), so only the jobs that stay clear of it are run here.
     /// </summary>
     public class SequenceViewModelTests
     {
@@ -30,34 +29,21 @@ namespace Gui.Tests
             };
         }
 
-        private static MeasurementSequence Sequence()
+        private static MeasurementSequenceViewModel ViewModel()
         {
             var cell = new ToolGroup { Name = "Cell", ToolGroupType = ToolGroupType.NormalTool, Tools = new List<IToolControl>
                 { Tool<CellOn>("Cell On", "Cell", true), Tool<Filtering>("Filtering", "Cell", false, "Gain") } };
             var techniques = new ToolGroup { Name = "Techniques", ToolGroupType = ToolGroupType.MeasurementTechnique, Tools = new List<IToolControl>
-                { Tool<Amperometry>("Amperometry", "Techniques", false, "Potential"), Tool<CyclicVoltammetry>("Cyclic Voltammetry", "Techniques") } };
+                { Tool<Amperometry>("Amperometry", "Techniques", false, "Potential") } };
             var sequence = new MeasurementSequence
             {
                 CurrentToolBoxControls = new List<ToolGroup> { cell, techniques },
                 CurrentSequence = new List<IToolControl> { Tool<CellOn>("Cell On", "Cell", true),
-                    Tool<Amperometry>("Amperometry", "Techniques", false, "Potential"), Tool<Filtering>("Filtering", "Cell", false, "Gain") },
-                ValidationRules = new List<SequenceValidationRule>
-                    { new SequenceValidationRule { RuleType = "MaxCount", ToolGroup = "Techniques", Count = 1, RelatedData = "One technique only." } }
+                    Tool<Amperometry>("Amperometry", "Techniques", false, "Potential"), Tool<Filtering>("Filtering", "Cell", false, "Gain") }
             };
             sequence.PopulateMeasurementTechniques();
             sequence.FindCurrentMeasurementTechnique();
-            return sequence;
-        }
-
-        private static MeasurementSequenceViewModel ViewModel()
-        {
-            return new MeasurementSequenceViewModel(Sequence());
-        }
-
-        private static void AssertMirrors(MeasurementSequenceViewModel vm, params string[] names)
-        {
-            Assert.Equal(names, vm.CurrentSequenceTools.Select(t => t.ToolName));
-            Assert.Equal(vm.CurrentSequenceTools.Select(t => t.Tool), vm.Sequence.CurrentSequence);
+            return new MeasurementSequenceViewModel(sequence);
         }
 
         [Fact]
@@ -65,8 +51,8 @@ namespace Gui.Tests
         {
             var vm = ViewModel();
 
-            AssertMirrors(vm, "Cell On", "Amperometry", "Filtering");
-            Assert.Equal("Amperometry", vm.SelectedTool.ToolName);
+            Assert.Equal(new[] { "Cell On", "Amperometry", "Filtering" }, vm.CurrentSequenceTools.Select(t => t.ToolName));
+            Assert.Equal(vm.Sequence.CurrentSequence, vm.CurrentSequenceTools.Select(t => t.Tool));
             Assert.IsType<AmperometricDetectionTechniqueViewModel>(vm.SelectedTool);
             Assert.Equal(new[] { "Cell", "Techniques" }, vm.ToolGroups.Select(g => g.ToolGroupName));
         }
@@ -79,8 +65,8 @@ namespace Gui.Tests
 
             vm.ResetSelectedToolValuesCommand.Execute(null);
 
-            var control = ((SubTool)((NormalToolControl)vm.SelectedTool.Tool).SubTools[0]).ToolControl;
-            Assert.Equal(1, control.ControlValue);
+            Assert.Equal(1, ((SubTool)((NormalToolControl)vm.SelectedTool.Tool).SubTools[0]).ToolControl.ControlValue);
+            Assert.Equal(5, ((SubTool)((NormalToolControl)vm.CurrentSequenceTools[2].Tool).SubTools[0]).ToolControl.ControlValue);
         }
 
         [Fact]

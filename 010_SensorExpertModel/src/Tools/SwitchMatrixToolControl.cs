@@ -91,7 +91,6 @@ namespace SensorExpertModel.Tools
         /// <summary>
         /// Gets or sets SwitchMatrixLogicReference
         /// </summary>
-        [DataMember]
         public SwitchMatrixLogic.SwitchMatrixLogic SwitchMatrixLogicReference { get; set; }
         #endregion
 
