@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 
 namespace Protocol.Tests
@@ -14,19 +13,11 @@ namespace Protocol.Tests
         public const string SilentPort = "/dev/ttyS91";
         public const int Points = 5;
 
-        private readonly string script;
-
         public BoardFixture()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "board", "board.sh")))
-            {
-                dir = Path.GetDirectoryName(dir);
-            }
-            script = Path.Combine(dir, "stubs", "board", "board.sh");
             OptionsFile = Path.Combine(Path.GetTempPath(), "protocol-tests-options.bin");
-            Run("start " + Port + " --points " + Points + " --per-answer 2 --options " + OptionsFile);
-            Run("start " + SilentPort + " --no-board");
+            BoardScript.Run("start " + Port + " --points " + Points + " --per-answer 2 --options " + OptionsFile);
+            BoardScript.Run("start " + SilentPort + " --no-board");
         }
 
         /// <summary>Where the stand-in writes the data of each DEFINE it receives.</summary>
@@ -34,28 +25,9 @@ namespace Protocol.Tests
 
         public void Dispose()
         {
-            Run("stop " + Port);
-            Run("stop " + SilentPort);
+            BoardScript.Run("stop " + Port);
+            BoardScript.Run("stop " + SilentPort);
             File.Delete(OptionsFile);
-        }
-
-        private void Run(string arguments)
-        {
-            ProcessStartInfo info = new ProcessStartInfo("bash", "\"" + script + "\" " + arguments)
-            {
-                UseShellExecute = false,
-                RedirectStandardError = true,
-                RedirectStandardOutput = true
-            };
-            using (Process process = Process.Start(info))
-            {
-                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                if (process.ExitCode != 0)
-                {
-                    throw new InvalidOperationException("board.sh " + arguments + " failed: " + output);
-                }
-            }
         }
     }
 }
