@@ -4,9 +4,7 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Input;
-using System.Windows.Media;
 
 namespace Telerik.Windows.Controls
 {
@@ -43,35 +41,6 @@ namespace Telerik.Windows.Controls
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command",
             typeof(ICommand), typeof(RadMenuItem), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter",
-            typeof(object), typeof(RadMenuItem), new PropertyMetadata(null));
-
-        public static readonly DependencyProperty IconProperty = DependencyProperty.Register("Icon",
-            typeof(object), typeof(RadMenuItem), new PropertyMetadata(null));
-
-        public RadMenuItem()
-        {
-            // Shows a check mark while checked, then the header.
-            var check = new FrameworkElementFactory(typeof(TextBlock));
-            check.SetValue(TextBlock.TextProperty, "\u2713 ");
-            check.SetBinding(VisibilityProperty, new Binding("IsChecked")
-            {
-                RelativeSource = RelativeSource.TemplatedParent,
-                Converter = new BooleanToVisibilityConverter()
-            });
-            var header = new FrameworkElementFactory(typeof(ContentPresenter));
-            header.SetValue(ContentPresenter.ContentSourceProperty, "Header");
-            var panel = new FrameworkElementFactory(typeof(StackPanel));
-            panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
-            panel.AppendChild(check);
-            panel.AppendChild(header);
-            var border = new FrameworkElementFactory(typeof(Border));
-            border.SetValue(Border.BackgroundProperty, Brushes.Transparent);
-            border.SetValue(Border.PaddingProperty, new Thickness(8, 3, 8, 3));
-            border.AppendChild(panel);
-            Template = new ControlTemplate(typeof(RadMenuItem)) { VisualTree = border };
-        }
-
         public event RadRoutedEventHandler Click
         {
             add { AddHandler(ClickEvent, value); }
@@ -94,18 +63,6 @@ namespace Telerik.Windows.Controls
         {
             get { return (ICommand)GetValue(CommandProperty); }
             set { SetValue(CommandProperty, value); }
-        }
-
-        public object CommandParameter
-        {
-            get { return GetValue(CommandParameterProperty); }
-            set { SetValue(CommandParameterProperty, value); }
-        }
-
-        public object Icon
-        {
-            get { return GetValue(IconProperty); }
-            set { SetValue(IconProperty, value); }
         }
 
         protected override DependencyObject GetContainerForItemOverride()
@@ -138,9 +95,9 @@ namespace Telerik.Windows.Controls
                 IsChecked = !IsChecked;
             }
             RaiseEvent(new RadRoutedEventArgs(ClickEvent, this));
-            if (Command != null && Command.CanExecute(CommandParameter))
+            if (Command != null && Command.CanExecute(null))
             {
-                Command.Execute(CommandParameter);
+                Command.Execute(null);
             }
         }
     }

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.telerik.com/2008/xaml/presentation", "Telerik.Windows.Controls")]
-[assembly: XmlnsDefinition("http://schemas.telerik.com/2008/xaml/presentation", "Telerik.Windows")]
 
 namespace Telerik.Windows
 {
@@ -20,10 +19,6 @@ namespace Telerik.Windows
     /// </summary>
     public class RadRoutedEventArgs : RoutedEventArgs
     {
-        public RadRoutedEventArgs()
-        {
-        }
-
         public RadRoutedEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source)
         {
         }

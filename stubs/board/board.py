@@ -9,7 +9,7 @@ Frames: host -> board  7E.. FF 00 00 Esc(LE u32 cmd, LE i32 len, data) Esc(LE u1
 Esc() turns 7E/7D into 7D, b & 0xDF; crc = CRC-16/CCITT-FALSE over the escaped bytes before it.
 
 Answers:
-  READ_VERSION (0)      OK, payload 00000000 + four ASCII digits (--version, default 1234)
+  READ_VERSION (0)      OK, payload 00000000 + four ASCII digits 1234
   DEFINE (1)            OK, payload code 0, index 0; the data (the encoded measurement options) is kept and written
                         to --options FILE; its header is LE i32 version, size, technique id
   START (2)             OK, code 0; the measurement runs from point 0
@@ -93,7 +93,7 @@ class Board:
             return frame(CRC_FAILED)
         cmd, length = struct.unpack_from('<Ii', raw, 3)
         if cmd == 0:
-            return frame(OK, bytes(4) + self.args.version.encode('ascii')[:4])
+            return frame(OK, bytes(4) + b'1234')
         if cmd == 1:
             self.options, self.running, self.sent = raw[11:11 + length], False, 0
             if self.args.options:
@@ -134,7 +134,6 @@ def main():
     p.add_argument('device', help='device end of the pty pair')
     p.add_argument('--points', type=int, default=10, help='points per measurement')
     p.add_argument('--per-answer', type=int, default=4, help='most points in one GET_RESULTS answer')
-    p.add_argument('--version', default='1234', help='four-digit firmware version')
     p.add_argument('--options', help='file that receives the data of each DEFINE')
     args = p.parse_args()
     fd = os.open(args.device, os.O_RDWR | os.O_NOCTTY)

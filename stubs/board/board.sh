@@ -8,8 +8,7 @@
 # PORT: the host end, a symlink to the pty, named /dev/ttyS<n> (or /dev/ttyUSB<n>) so Mono's SerialPort.GetPortNames()
 #   lists it; use a different PORT per test project (they run in parallel). Needs root for /dev.
 # board.py options: --points N (points per measurement, default 10), --per-answer M (points per GET_RESULTS answer,
-#   default 4), --version DDDD (default 1234), --options FILE (each DEFINE's data, i.e. the encoded measurement options,
-#   is written there; default /tmp/sensorpal-board<PORT, / as ->/options.bin, e.g. /tmp/sensorpal-board-dev-ttyS90/options.bin).
+#   default 4), --options FILE (each DEFINE's data, i.e. the encoded measurement options, is written there).
 # --no-board: only the pty pair, nobody answers on the device end.
 # The host process must run with LD_PRELOAD=<this folder>/ptyioctl.so, or Mono's SerialPort.Open fails on the pty
 #   (ENOTTY on the modem-line ioctls). board.targets does that for a test project.
@@ -58,8 +57,7 @@ setsid socat -d -d "pty,raw,echo=0,link=$port" "pty,raw,echo=0,link=$state/devic
 echo $! >"$state/socat.pid"
 wait_for '[ -e "$port" ] && [ -e "$state/device" ]' "socat pty pair"
 if [ "${1:-}" != --no-board ]; then
-    opts=(--options "$state/options.bin")
-    setsid python3 "$here/board.py" "$state/device" "${opts[@]}" "$@" </dev/null >"$state/board.log" 2>&1 &
+    setsid python3 "$here/board.py" "$state/device" "$@" </dev/null >"$state/board.log" 2>&1 &
     echo $! >"$state/board.pid"
     wait_for 'grep -q ready "$state/board.log"' "board.py"
 fi

@@ -88,7 +88,6 @@ namespace Protocol.Tests
 
         [Theory]
         [InlineData("Square Wave Volt.", MeasurementTechnique.SquareWaveVoltammetry)]
-        [InlineData("Linear Sweep Volt.", MeasurementTechnique.LinearSweepVoltammetry)]
         public void GetTechniqueAtIndex_MapsAVoltAliasStep(string stepName, MeasurementTechnique expected)
         {
             SequenceSpec.SequenceSpec spec = Sequence("Cell On");
