@@ -11,6 +11,7 @@ namespace mshtml
     [ComImport]
     [Guid("3050F1FF-98B5-11CF-BB82-00AA00BDCE0B")]
     [TypeIdentifier]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IHTMLElement
     {
         [DispId(-2147417086)]
