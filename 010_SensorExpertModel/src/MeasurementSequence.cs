@@ -190,11 +190,10 @@ namespace SensorExpertModel
         /// </summary>
         /// <param name="toolName">tool name</param>
         /// <param name="copyValue">need to copy the tool values</param>
-        /// <returns>new tool, null if the toolbox has no such tool</returns>
+        /// <returns>new tool</returns>
         public IToolControl GetNewToolRegisterMapFromToolBox(string toolName, bool copyValue)
         {
-            IToolControl toolBoxTool = this.CurrentToolBoxControls.SelectMany(group => group.Tools).FirstOrDefault(tool => tool.ToolName == toolName);
-            return toolBoxTool == null ? null : ToolModelTypeFinder.GetToolViewModelType(toolBoxTool, copyValue);
+            return ToolModelTypeFinder.GetToolViewModelType(this.CurrentToolBoxControls.SelectMany(group => group.Tools).First(tool => tool.ToolName == toolName), copyValue);
         }
 
         /// <summary>
@@ -205,7 +204,7 @@ namespace SensorExpertModel
         {
             List<string> errors = new List<string>();
             List<string> warnings = new List<string>();
-            foreach (SequenceValidationRule rule in this.ValidationRules ?? new List<SequenceValidationRule>())
+            foreach (SequenceValidationRule rule in this.ValidationRules)
             {
                 List<int> ruleTools = this.IndexesOf(rule.ToolGroup == null ? "Tool" : "ToolGroup", rule.ToolGroup ?? rule.ToolName);
                 switch (rule.RuleType)

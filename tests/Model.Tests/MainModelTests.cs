@@ -151,6 +151,7 @@ namespace Model.Tests
         public void SequenceNewTryFailsWithoutPortOrTechnique()
         {
             MainModel main = new MainModel();
+            Assert.False(main.DeviceCommunicationHandler.ChangePort("/dev/ttyS89"));
             KeyValuePair<int, string> result = main.SequenceNewTry(main.SequenceDetails);
             Assert.True(result.Key < 0);
             Assert.Equal("Not connected", result.Value);
@@ -179,7 +180,7 @@ namespace Model.Tests
         }
 
         [Fact]
-        public void CheckpointsWrittenWithTheParserAreReadBackByANewModel()
+        public void CheckpointsAndPortWrittenWithTheParserAreReadBackByANewModel()
         {
             MainModel main = new MainModel();
             Assert.True(main.DeviceCommunicationHandler.ChangePort(ModelFixture.Port));
@@ -191,7 +192,9 @@ namespace Model.Tests
             try
             {
                 File.WriteAllText("Checkpoints.json", main.jsonParser.ObjectToString(main.CheckPointModel, typeof(List<CheckpointModel>)));
+                File.WriteAllText("Config.json", main.jsonParser.ObjectToString(new Configuration { COMPort = ModelFixture.Port }, typeof(Configuration)));
                 MainModel reader = new MainModel();
+                Assert.Equal(ModelFixture.Port, reader.Configurations.COMPort);
 
                 CheckpointModel read = reader.CheckPointModel.Single();
                 Assert.Equal(written.CheckpointName, read.CheckpointName);
@@ -210,6 +213,7 @@ namespace Model.Tests
             finally
             {
                 File.Delete("Checkpoints.json");
+                File.Delete("Config.json");
             }
         }
     }

@@ -74,11 +74,8 @@ namespace GraphDataConverter
                 graphData.WindowSize = plotData.WindowSize;
                 graphData.xMinimum = plotData.MinimumX;
                 graphData.GraphTypeHelpPaths = plotData.GraphTypeHelpPaths;
-                if (plotData.InfoLabels != null)
-                {
-                    Array.Copy(plotData.InfoLabels, graphData.InfoPaneNames, Math.Min(4, plotData.InfoLabels.Length));
-                    Array.Copy(plotData.InfoValues, graphData.InfoPaneValues, Math.Min(4, plotData.InfoValues.Length));
-                }
+                Array.Copy(plotData.InfoLabels, graphData.InfoPaneNames, Math.Min(4, plotData.InfoLabels.Length));
+                Array.Copy(plotData.InfoValues, graphData.InfoPaneValues, Math.Min(4, plotData.InfoValues.Length));
             }
             catch (Exception exception)
             {
