@@ -31,6 +31,7 @@ namespace SensorExpertModel
         private bool isMeasuring;
         private bool isPolling;
         private int pollPeriod;
+        private int pollRun;
         private List<long> pendingHalfWords;
         private bool isFirstBlock;
         private Feedback feedbackOfActions;
@@ -232,7 +233,8 @@ namespace SensorExpertModel
             this.pendingHalfWords = new List<long>();
             this.isFirstBlock = true;
             this.isPolling = true;
-            Task.Run(() => this.PollResults());
+            int run = ++this.pollRun;
+            Task.Run(() => this.PollResults(run));
         }
 
         /// <summary>
@@ -256,9 +258,9 @@ namespace SensorExpertModel
         }
 
         /// <summary>
-        /// Reads a result batch each poll period and hands it on as CurrentRegisterData
+        /// Reads a result batch each poll period and hands it on as CurrentRegisterData, until a newer run starts
         /// </summary>
-        private void PollResults()
+        private void PollResults(int run)
         {
             bool isComplete = false;
             while (!isComplete)
@@ -268,7 +270,7 @@ namespace SensorExpertModel
                 bool isReadOK;
                 lock (this.pollLock)
                 {
-                    if (!this.isPolling)
+                    if (!this.isPolling || run != this.pollRun)
                     {
                         return;
                     }
