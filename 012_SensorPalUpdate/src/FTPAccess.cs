@@ -118,7 +118,6 @@ namespace SensorPal.Update
                 using (Stream stream = request.GetResponse().GetResponseStream())
                     using (fileStream = File.Create(localLocation))
                     {
-                    cancelDownload = false;
                     byte[] buffer = new byte[10240];
                     int read;
                     while ((!cancelDownload) && ((read = stream.Read(buffer, 0, buffer.Length)) > 0))
@@ -174,7 +173,6 @@ namespace SensorPal.Update
                 using (Stream stream = request.GetResponse().GetResponseStream())
                     using (Stream fileStream = File.Create(localLocation))
                     {
-                        cancelDownload = false;
                         byte[] buffer = new byte[10240];
                         int read;
                         while ((!cancelDownload) && (read = stream.Read(buffer, 0, buffer.Length)) > 0)

@@ -48,7 +48,7 @@ namespace SensorPal.Update
                 string s = "";
                 while ((s = file.ReadLine()) != null)
                 {
-                    firmwareDest = GetLocalFilePath(Path.Combine(s, @"Resources\FirmwareFile"), info.FirmwareVersion.LatestFileName);
+                    firmwareDest = GetLocalFilePath(Path.Combine(s, "Firmware Files"), info.FirmwareVersion.LatestFileName);
                 }
             }
 

@@ -273,6 +273,8 @@ namespace SensorPal.Update
                 {
                     try
                     {
+                        // Cleared once here, before the cancel button shows, so a click at any point of the download counts.
+                        FTPAccess.cancelDownload = false;
                         RaiseNotifyUpdaterBusy(UpdaterBusy.Busy);
                         RaiseNotifyEvent("Downloading");
                         Thread.Sleep(2000);

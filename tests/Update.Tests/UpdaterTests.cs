@@ -46,7 +46,8 @@ namespace Update.Tests
             Settings["FtpHost"] = "127.0.0.1:" + port;
             Settings["FtpUserName"] = "tester";
             Settings["FtpPassWord"] = "secret";
-            Directory.CreateDirectory(Path.Combine(AppFolder, "Resources", "FirmwareFile"));
+            // The program's folder as it ships: Firmware Files beside SensorPal.exe.
+            Directory.CreateDirectory(Path.Combine(AppFolder, "Firmware Files"));
         }
 
         /// <summary>
@@ -74,7 +75,7 @@ namespace Update.Tests
             server.StandardInput.Close();
             server.WaitForExit(5000);
             File.Delete(Path.Combine(AppFolder, "software_version.txt"));
-            Directory.Delete(Path.Combine(AppFolder, "Resources"), true);
+            Directory.Delete(Path.Combine(AppFolder, "Firmware Files"), true);
             Directory.Delete(Root, true);
         }
     }
@@ -136,25 +137,27 @@ namespace Update.Tests
             Assert.Contains("Application installation finished", messages);
             Assert.Contains("Firmware installation finished", messages);
             Assert.Equal("2.6.0.0", updater.GetApplicationCurrentVersion());
-            Assert.Equal(ftp.Firmware, File.ReadAllBytes(Path.Combine(ftp.AppFolder, "Resources", "FirmwareFile", FtpServerFixture.FirmwareName)));
+            Assert.Equal(ftp.Firmware, File.ReadAllBytes(Path.Combine(ftp.AppFolder, "Firmware Files", FtpServerFixture.FirmwareName)));
             Assert.Equal("1.1", updater.GetFirmwareCurrentVersion());
             Assert.Equal("2.6.0.0", ftp.Settings["ApplicationVersion"]);
             Assert.Equal(State.Terminate, updater.CurrentState);
         }
 
         [Fact]
-        public void CancelledDownload_FailsToDownload()
+        public void CancelAsSoonAsTheButtonShows_FailsToDownload()
         {
             ftp.Prepare("2.6.0.0", "1.0");
             updater.RunUpdateCheck();
-            updater.EventNotify += m => { if (m.StartsWith("Downloaded ")) FTPAccess.cancelDownload = true; };
+            // The launcher shows its Cancel button at Downloading.
+            updater.EventNotifyUpdaterBusy += b => { if (b == UpdaterBusy.Downloading) FTPAccess.cancelDownload = true; };
 
             updater.RunUpdate();
 
-            Assert.Contains(messages, m => m.StartsWith("Downloaded "));
+            Assert.DoesNotContain(messages, m => m.StartsWith("Downloaded "));
             Assert.Contains("Failed to download", messages);
             Assert.DoesNotContain("Installing", messages);
             Assert.Equal("2.5.3.1", updater.GetApplicationCurrentVersion());
+            Assert.True(updater.HasApplicationLatestUpdate());
             Assert.Equal(State.Terminate, updater.CurrentState);
         }
     }
