@@ -52,7 +52,7 @@ namespace Technique.BioImpedance
                     string stepName = step.StepName;
                     switch (stepName)
                     {
-                        case "Amperometry":
+                        case "Bio Impedance":
                             foreach (SubToolValues subTool in step.StepValues)
                             {
                                 string subToolName = subTool.SubToolName;

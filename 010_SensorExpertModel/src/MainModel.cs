@@ -309,7 +309,6 @@ namespace SensorExpertModel
                 this.LatestData.xMinimum = graphData.xMinimum;
                 this.LatestData.WindowSize = graphData.WindowSize;
                 this.LatestData.YAxisLegends = graphData.YAxesLegends;
-                this.LatestData.GraphTypeHelpPathList = graphData.GraphTypeHelpPaths;
                 Array.Copy(graphData.InfoPaneNames, this.LatestData.GraphFieldNames, 4);
                 Array.Copy(graphData.InfoPaneValues, this.LatestData.GraphFieldValues, 4);
             }

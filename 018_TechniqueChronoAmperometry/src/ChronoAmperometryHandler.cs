@@ -52,7 +52,7 @@ namespace Technique.ChronoAmperometry
                     string stepName = step.StepName;
                     switch (stepName)
                     {
-                        case "Amperometry":
+                        case "Chrono Amperometry":
                             {
                                 foreach (var val in step.StepValues)
                                 {

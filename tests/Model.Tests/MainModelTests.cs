@@ -116,6 +116,7 @@ namespace Model.Tests
             main.SetGraphDataByType("Current vs Voltage");
             AssertSeries(points.Select(p => (900.1 + p) / 1000), main.CheckPointModel[0].GraphXValue);
             Assert.Single(main.CheckPointModel[0].GraphYValue);
+            Assert.Equal(new[] { "HTMLFiles\\CyclicVoltammetry.html", "HTMLFiles\\CyclicVoltammetry.html" }, main.LatestData.GraphTypeHelpPathList);
 
             // Amperometry (technique 0, 3 floats a point): time = float 0, current = float 1
             int index = sequence.CurrentSequence.FindIndex(tool => tool.ToolName == "Cyclic Voltammetry");

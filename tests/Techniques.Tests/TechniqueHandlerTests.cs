@@ -61,7 +61,7 @@ namespace Techniques.Tests
             "f10 i5 f1000 u32 u4 u16 u16 u1 u2 u1 u1 u27 f400 f-0 f200 u9 u2 u0 u1 u3 u4 u3 u1 f200 f20000 u5 u1",
             "Nyquist", 0, "10 60 200 0 0 100 2 -90 2000 100 1 100",
             "Real (mΩ)|Imaginary", "5 0;8.6603 -2", "Acquired Samples=2 / 5;Magnitude (Ω)=2.000;Phase=-90.000;Frequency (Hz)=2000")]
-        [InlineData("BioImpedance", 12, "Amperometry", "PlaceHolderValue1=|1.5;PlaceHolderValue2=|-2.25", "f1.5 f-2.25",
+        [InlineData("BioImpedance", 12, "Bio Impedance", "PlaceHolderValue1=|1.5;PlaceHolderValue2=|-2.25", "f1.5 f-2.25",
             "Current", 3, "1 1.25 3 2.5", "Time (s)|Current (μA)", "1 3;1.25 2.5", "Acquired Samples=5;Current (μA)=2.500;Time (s)=3")]
         [InlineData("BodyImpedance", 3, "Body Impedance",
             "Sample Rate=30;Internal RTIA Selection=4;Transimpedance Amplifier Capacitance=2;Calibration Resistor=1000.9;Start Frequency=|100;Stop Frequency=|10000;Points=|3;Logarithmic=0;Power Mode=1;Filter Level=131844;Hanning Window=1;DFT Number=8;Amplitude=|250;Enable=1;PGA Gain Select=1",
@@ -79,7 +79,7 @@ namespace Techniques.Tests
             "f20 i8 f100 u0 f100 f1500 f10 u11 u1 u1 u1 u0 u1 f10 f2000 u8 u0",
             "Battery Z (Mag)", 0, "3 -4 10 1000 0 500 6 -8 100 1500 1 500",
             " Time (ms)|Magnitude (Ω)", "1 1.5;5 10", "Acquired Samples=2 / 8;Real (mΩ)=6.000;Imaginary=-8.000;Frequency (Hz)=100")]
-        [InlineData("ChronoAmperometry", 11, "Amperometry", "PlaceHolderValue1=|3;PlaceHolderValue2=|0.5", "f3 f0.5",
+        [InlineData("ChronoAmperometry", 11, "Chrono Amperometry", "PlaceHolderValue1=|3;PlaceHolderValue2=|0.5", "f3 f0.5",
             "Current", 10, "2 0.125 4 0.375", "Time (s)|Current (μA)", "2 4;0.125 0.375", "Acquired Samples=12;Current (μA)=0.375;Time (s)=4")]
         [InlineData("CyclicVoltammetry", 9, "Cyclic Voltammetry",
             "RLoad=2;Initial Potential=-500;Final Potential=500;Step Potential=5;Scan Rate=100;Cycle Count=|2;Current Range=0.5;Calibration Resistor=1000;Quiet Time=0.5;VZero Start=1100;VZero Peak=1200;PGA Gain Select=1;ADC Reference Voltage=1800",
@@ -181,12 +181,12 @@ namespace Techniques.Tests
         [Theory]
         [InlineData("FourWireImpedance", "Four Wire Impedance", "Bogus", "FeedbackError")]
         [InlineData("ThreeWireImpedance", "Three Wire Impedance", "Frequency", "Warning")]
-        [InlineData("BioImpedance", "Amperometry", "Bogus", null)]
+        [InlineData("BioImpedance", "Bio Impedance", "Bogus", null)]
         [InlineData("BodyImpedance", "Body Impedance", "Bogus", "Warning")]
         [InlineData("OpenCircuitPotential", "Open Circuit Potential", "Bogus", null)]
         [InlineData("Amperometry", "Amperometry", "RLoad", null)]
         [InlineData("BatteryImpedance", "Battery Impedance", "Bogus", "Warning")]
-        [InlineData("ChronoAmperometry", "Amperometry", "Bogus", null)]
+        [InlineData("ChronoAmperometry", "Chrono Amperometry", "Bogus", null)]
         [InlineData("CyclicVoltammetry", "Cyclic Voltammetry", "Channel", "Error")]
         [InlineData("Electrocardiogram", "Electrocardiogram", "Bogus", null)]
         [InlineData("ElectrodermalActivity", "Electrodermal Activity", "Bogus", "ERROR")]

@@ -63,10 +63,5 @@ namespace GraphDataConverter
         /// Gets or sets the values of the four info panes
         /// </summary>
         public string[] InfoPaneValues { get; set; }
-
-        /// <summary>
-        /// Gets or sets the help paths of the graph types
-        /// </summary>
-        public List<string> GraphTypeHelpPaths { get; set; }
     }
 }

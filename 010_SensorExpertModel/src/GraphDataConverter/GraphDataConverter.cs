@@ -73,7 +73,6 @@ namespace GraphDataConverter
                 graphData.YAxisTitle = string.Join(", ", graphData.YAxesLegends);
                 graphData.WindowSize = plotData.WindowSize;
                 graphData.xMinimum = plotData.MinimumX;
-                graphData.GraphTypeHelpPaths = plotData.GraphTypeHelpPaths;
                 Array.Copy(plotData.InfoLabels, graphData.InfoPaneNames, Math.Min(4, plotData.InfoLabels.Length));
                 Array.Copy(plotData.InfoValues, graphData.InfoPaneValues, Math.Min(4, plotData.InfoValues.Length));
             }
