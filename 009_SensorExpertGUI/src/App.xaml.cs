@@ -5,8 +5,8 @@
  * Firmware Files\, Checkpoints.json and Config.json are all read relative to it); the theme named by
  * Settings.ApplicationThemeFile ("Themes/Brushes/NewDarkTheme.xaml", a ResourceDictionary compiled into
  * the assembly as a Page at that path) is merged into the application resources; one MainModel is built
- * from Settings.ApplicationToolsFile, then the main window, Application.MainWindow (the owner of dialogs),
- * with a MeasurementDashboardViewModel over that model as its DataContext.
+ * from Settings.ApplicationToolsFile, then a MeasurementDashboardViewModel over that model, then the main
+ * window, Application.MainWindow (the owner of dialogs), with that view model as its DataContext.
  *
  * Contract with the XAML side: the main window is class SensorExpertGUI.MainWindow (src/MainWindow.xaml),
  * a Window with a parameterless constructor that hosts SensorExpertGUI.Views.MeasurementDashboardPage
@@ -39,8 +39,9 @@ namespace SensorExpertGUI
             Resources.MergedDictionaries.Add((ResourceDictionary)LoadComponent(new Uri(Settings.Default.ApplicationThemeFile, UriKind.Relative)));
 
             main = new MainModel(Settings.Default.ApplicationToolsFile);
-            MainWindow = new MainWindow();
+            // Before the window: the page's status line binds the static Feedback, which this constructor sets.
             dashboard = new MeasurementDashboardViewModel(main);
+            MainWindow = new MainWindow();
             MainWindow.DataContext = dashboard;
             MainWindow.Show();
         }

@@ -1,7 +1,8 @@
 /*
  * Adds an attached CurrentPage property to a Frame. Setting the property resolves the string
  * against the process working directory and navigates the Frame to that file. Any failure is
- * written to the console and the Frame keeps its current page.
+ * written to the console and the Frame keeps its current page. The attached Html property shows a
+ * non-empty markup string in a WebBrowser.
  */
 using System;
 using System.IO;
@@ -29,6 +30,31 @@ namespace SensorExpertGUI.Reusables
         {
             //Set the DependencyProperty value
             dependencyObject.SetValue(CurrentPageProperty, currentpage);
+        }
+
+        public static readonly DependencyProperty HtmlProperty =
+            DependencyProperty.RegisterAttached("Html",
+                typeof(string),
+                typeof(WebBrowserNavigator),
+                new PropertyMetadata(OnHtmlChanged));
+
+        public static string GetHtml(DependencyObject dependencyObject)
+        {
+            return (string)dependencyObject.GetValue(HtmlProperty);
+        }
+
+        public static void SetHtml(DependencyObject dependencyObject, string html)
+        {
+            dependencyObject.SetValue(HtmlProperty, html);
+        }
+
+        private static void OnHtmlChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            string html = (string)e.NewValue;
+            if (!string.IsNullOrEmpty(html))
+            {
+                ((WebBrowser)d).NavigateToString(html);
+            }
         }
 
         /// <summary>

@@ -743,12 +743,14 @@ namespace SensorExpertGUI.ViewModel
  ** OTHER LIABILITY, WHETHER IN AN ACTION OF CONTRACT, TORT OR OTHERWISE, ARISING FROM, 
  ** OUT OF OR IN CONNECTION WITH THE SOFTWARE OR THE USE OR OTHER DEALINGS IN THE SOFTWARE. **/
  
+#include <stdint.h>
+
 const uint32_t seq_afe_unnamed[] = { 
  /* 
  * 2 Wire - Impedance Measurement 
  */ 
  " + GetFileContent(registerSequence) + @"
- }";
+ };";
 
 
             string filename = "test.c";           

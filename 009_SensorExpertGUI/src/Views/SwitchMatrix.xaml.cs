@@ -1,7 +1,8 @@
 /*
  * Hosts a switch-matrix diagram in a WebBrowser bound to a SwitchMatrixToolViewModel. When the
  * data context changes, the browser's current HTML is saved into the old view model. The browser
- * navigates to the new model's SVG only when that model has no saved HTML, and the model's logic
+ * navigates to the new model's SVG only when that model has no saved HTML; saved HTML is shown by the
+ * WebBrowserNavigator.Html binding in the XAML. The model's logic
  * object is then attached as the page's scripting target. SetSize runs after each page load and
  * GetSize runs on the model being left. The configuration button finds the enclosing
  * MeasurementDashboardPage and asks it to expand the tool.
@@ -75,8 +76,7 @@ namespace SensorExpertGUI.Views
                     // Path.Combine returns an absolute svgFilePath unchanged.
                     Uri updatedFilePath = new Uri(Path.Combine(Directory.GetCurrentDirectory(), svgFilePath));
 
-                    // A model that already holds saved HTML does not trigger navigation, so the
-                    // browser is left on its current document.
+                    // A model that already holds saved HTML is shown by the Html binding instead.
                     if (htmlContents == null || htmlContents == string.Empty)
                     {
                         webBrowser.Navigate(updatedFilePath.OriginalString);
