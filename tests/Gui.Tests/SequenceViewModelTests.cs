@@ -69,6 +69,20 @@ namespace Gui.Tests
             Assert.Equal(5, ((SubTool)((NormalToolControl)vm.CurrentSequenceTools[2].Tool).SubTools[0]).ToolControl.ControlValue);
         }
 
+        /// <summary>
+        /// A Cell On whose sub-tool list is unset (null): resetting it leaves everything as it was.
+        /// </summary>
+        [Fact]
+        public void ResetSelectedToolValuesPassesOverAToolWithoutSubTools()
+        {
+            var vm = ViewModel();
+            vm.SelectedTool = new CellOnViewModel(new CellOn { ToolName = "Cell On", ToolGroupName = "Cell", IsLocked = true, ToolStatus = "Enabled" });
+
+            vm.ResetSelectedToolValuesCommand.Execute(null);
+
+            Assert.Equal(5, ((SubTool)((NormalToolControl)vm.CurrentSequenceTools[1].Tool).SubTools[0]).ToolControl.ControlValue);
+        }
+
         [Fact]
         public void ExtractedParametersGiveEachToolItsOwnEntry()
         {

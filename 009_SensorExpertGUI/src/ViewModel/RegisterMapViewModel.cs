@@ -64,8 +64,8 @@ namespace SensorExpertGUI.ViewModel
         {
             get
             {
-                // Lowercase hex digits, left-padded with zeros to RegisterSize / 16 characters.
-                return "0x" + System.Convert.ToString(register.RegisterValue, 16).PadLeft(register.RegisterSize / 16, '0');
+                // Lowercase hex digits, left-padded with zeros to RegisterSize / 4 characters.
+                return "0x" + System.Convert.ToString(register.RegisterValue, 16).PadLeft(register.RegisterSize / 4, '0');
             }
         }
 
@@ -103,7 +103,9 @@ namespace SensorExpertGUI.ViewModel
                 if (register.RegisterValue != result)
                 {
                     register.RegisterValue = result;
-                    RaisePropertyChanged("RegValue");
+                    RaisePropertyChanged("RegisterValue");
+                    RaisePropertyChanged("HexControlValue");
+                    RaisePropertyChanged("RegisterBinValue");
                 }       
             }
         }

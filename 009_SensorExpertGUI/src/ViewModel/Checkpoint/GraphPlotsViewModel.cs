@@ -557,15 +557,16 @@ namespace SensorExpertGUI.ViewModel.Checkpoint
                         }
                         else
                         {
-                            // Unlike SetNewGraph, this path has no fallback ids and no guard on
-                            // the colour lookup. A null or short legend list, or a missing colour
-                            // resource, throws and ends the update for all remaining series.
+                            // As in SetNewGraph, a null legend list gives the fallback ids "Axis0",
+                            // "Axis1", and so on. Unlike SetNewGraph, there is no guard on the colour
+                            // lookup: a short legend list, or a missing colour resource, throws and
+                            // ends the update for all remaining series.
                             var numericAxis = new NumericAxis
                             {
                                 DrawMajorGridLines = DrawMajorGridLines,
                                 DrawMinorGridLines = DrawMinorGridLines,
-                                Id = latestGraphData.YAxisLegends[i],
-                                AxisTitle = latestGraphData.YAxisLegends[i],
+                                Id = latestGraphData.YAxisLegends?[i] ?? "Axis" + i,
+                                AxisTitle = latestGraphData.YAxisLegends?[i] ?? "Axis" + i,
                                 AxisBandsFill = AxisBandsFill
                             };
 
@@ -580,12 +581,12 @@ namespace SensorExpertGUI.ViewModel.Checkpoint
 
                             var lineRenderableSeries = new LineRenderableSeriesViewModel
                             {
-                                YAxisId = latestGraphData.YAxisLegends[i],
+                                YAxisId = latestGraphData.YAxisLegends?[i] ?? "Axis" + i,
                                 DataSeries = new XyDataSeries<double, double>()
                             };
 
                             lineRenderableSeries.DataSeries.AcceptsUnsortedData = true;
-                            lineRenderableSeries.DataSeries.SeriesName = latestGraphData.YAxisLegends[i];
+                            lineRenderableSeries.DataSeries.SeriesName = latestGraphData.YAxisLegends?[i];
                             lineRenderableSeries.Stroke = (Color)(Application.Current.FindResource("BottomPane.Graph.Plot" + (i % 5)));
                             (lineRenderableSeries.DataSeries as XyDataSeries<double, double>).Append(x, y[i]);
 
@@ -597,8 +598,7 @@ namespace SensorExpertGUI.ViewModel.Checkpoint
                         }
                     }
 
-                    // An empty batch leaves this at 0, which keeps the window at its starting
-                    // position.
+                    // An empty batch leaves this at 0 and the X range where it is.
                     double maxXValue = 0.0;
 
                     if (x.Count > 0)
@@ -606,7 +606,7 @@ namespace SensorExpertGUI.ViewModel.Checkpoint
                         maxXValue = x[x.Count - 1];
                     }
 
-                    if (AutoXVisibleRange)
+                    if (AutoXVisibleRange && x.Count > 0)
                     {
                         XVisibleRange = CalculateTimeVisibleRange(maxXValue, latestGraphData.WindowSize, latestGraphData.xMinimum);
                     }

@@ -63,10 +63,16 @@ namespace SensorExpertGUI.ViewModel.ToolViewModels
         public List<DetailedSubToolViewModel> NonGroupSubToolList { get; set; }
 
         /// <summary>
-        /// Resets every sub-tool control in both lists, grouped ones first.
+        /// Resets every sub-tool control in both lists, grouped ones first; a tool without
+        /// sub-tools has nothing to reset.
         /// </summary>
         public void ResetValues()
         {
+            if (GroupSubToolList == null)
+            {
+                return;
+            }
+
             foreach (DetailedGroupSubToolViewModel ts in GroupSubToolList)
             {
                 foreach (DetailedSubToolViewModel st in ts.SubToolList)
