@@ -60,11 +60,12 @@ namespace SensorExpertGUI.Views
 
         private void Root_MouseMove(object sender, MouseEventArgs e)
         {
-            // Showing help cancels any drag in progress, so moves are ignored until the button is
-            // pressed again.
+            // Showing help cancels any drag in progress and releases its capture, so moves are
+            // ignored until the button is pressed again.
             if (this.showHelp.IsChecked.HasValue && this.showHelp.IsChecked.Value)
             {
                 this.isInDrag = false;
+                (sender as FrameworkElement).ReleaseMouseCapture();
                 return;
             }
 

@@ -116,6 +116,7 @@ namespace SensorExpertGUI.Views
                         (child.Children[0] as StackPanel).Children[4].Visibility = Visibility.Visible;//Down arrow visibility
                         (child.Children[0] as StackPanel).Children[5].Visibility = Visibility.Collapsed;// Vert Separator
                         (child.Children[0] as StackPanel).Children[6].Visibility = Visibility.Hidden;//arrow return visibility
+                        (child.Children[1] as StackPanel).Children[4].Visibility = Visibility.Hidden;//BC visibility
                         (child.Children[1] as StackPanel).Children[5].Visibility = Visibility.Hidden;//Vertical Arrow next line visibility
                         (child.Children[0] as StackPanel).Children[0].Visibility = Visibility.Hidden;//Left Arrow
                         (child.Children[1] as StackPanel).Children[0].Visibility = Visibility.Hidden;//Left Arrow

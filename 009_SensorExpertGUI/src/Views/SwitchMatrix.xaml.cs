@@ -4,8 +4,8 @@
  * navigates to the new model's SVG only when that model has no saved HTML; saved HTML is shown by the
  * WebBrowserNavigator.Html binding in the XAML. The model's logic
  * object is then attached as the page's scripting target. SetSize runs after each page load and
- * GetSize runs on the model being left. The configuration button finds the enclosing
- * MeasurementDashboardPage and asks it to expand the tool.
+ * GetSize runs on the model being left while a page is loaded. The configuration button finds the
+ * enclosing MeasurementDashboardPage and asks it to expand the tool.
  */
 using System;
 using System.IO;
@@ -90,17 +90,17 @@ namespace SensorExpertGUI.Views
                     ((mshtml.HTMLDocument)webBrowser.Document).focus();
                 }
             }
-            else
+            else if (webBrowser.Document != null)
             {
-                // A null new value means the context was cleared; the page HTML is still saved
-                // into the model being left.
+                // A null new value means the context was cleared; the HTML of a loaded page is
+                // still saved into the model being left.
                 dynamic document = webBrowser.Document;
                 string htmlContents = ((mshtml.IHTMLDocument3)document).documentElement.innerHTML;
                 (e.OldValue as SwitchMatrixToolViewModel).HTMLContents = htmlContents;
             }
 
             /*Get the size properties into the model*/
-            if (e.OldValue != null)
+            if (e.OldValue != null && webBrowser.Document != null)
                 (e.OldValue as SwitchMatrixToolViewModel).SwitchMatrixLogicReference.GetSize();
         }
 
@@ -124,7 +124,8 @@ namespace SensorExpertGUI.Views
                 }
 
                 MeasurementDashboard.ExpandSwitchMatrixTool();
-                ((mshtml.HTMLDocument)webBrowser.Document).focus();
+                if (webBrowser.Document != null)
+                    ((mshtml.HTMLDocument)webBrowser.Document).focus();
             }
 
 
