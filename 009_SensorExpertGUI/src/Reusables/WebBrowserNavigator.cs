@@ -70,9 +70,9 @@ namespace SensorExpertGUI.Reusables
             {
                 // A relative value such as Help\index.html is appended to the working directory.
                 // Path.Combine returns an absolute value unchanged. A null value throws and is
-                // caught below.
+                // caught below, and an empty value leaves the Frame on its current page.
                 Uri currentPage = new Uri(Path.Combine(Directory.GetCurrentDirectory(), ((string)e.NewValue)));
-                if (currentPage.OriginalString != string.Empty)
+                if ((string)e.NewValue != string.Empty)
                 {
                     typedd.Navigate(currentPage);
                 }

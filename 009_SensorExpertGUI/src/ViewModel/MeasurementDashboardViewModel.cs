@@ -588,6 +588,7 @@ namespace SensorExpertGUI.ViewModel
 
                 // If the software update window is already open then don't open it again
                 foreach (var p in Process.GetProcessesByName($"{Settings.Default.SoftwareUpdaterFileName.Replace(".exe", String.Empty)}"))
+                using (p)
                 {
                     // Only a running process whose executable path starts with that exact path
                     // counts as already open, so a same-named program elsewhere does not prevent a

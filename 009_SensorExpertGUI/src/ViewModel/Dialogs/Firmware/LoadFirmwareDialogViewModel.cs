@@ -16,7 +16,7 @@ using DeviceCommunication;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 
 namespace SensorExpertGUI.ViewModel.Dialogs.Firmware
 {
@@ -219,8 +219,9 @@ namespace SensorExpertGUI.ViewModel.Dialogs.Firmware
 
         /// <summary>
         /// This method is async void, so an exception thrown before the try block reaches no
-        /// caller. It needs a selected board and exactly one .hex file in the source folder. Close
-        /// is disabled for the copy and re-enabled on both success and failure.
+        /// caller. It needs a selected board and exactly one .hex file in the source folder; a
+        /// missing folder counts as no .hex file. Close is disabled for the copy and re-enabled on
+        /// both success and failure.
         /// </summary>
         public async void UpdateFirmware(object obj)
         {
@@ -229,7 +230,7 @@ namespace SensorExpertGUI.ViewModel.Dialogs.Firmware
             else
             {
                 firmwareSourcePath = System.IO.Path.Combine(System.IO.Directory.GetCurrentDirectory(), firmwareSourceFolder);
-                hexFilesPath = Directory.GetFiles(firmwareSourcePath, "*.hex", SearchOption.TopDirectoryOnly);
+                hexFilesPath = Directory.Exists(firmwareSourcePath) ? Directory.GetFiles(firmwareSourcePath, "*.hex", SearchOption.TopDirectoryOnly) : new string[0];
 
                 if (hexFilesPath.Count() > 1)
                     DeviceFeedback.SetFeedback(FeedBackType.Warning, "Multiple hex file existed!", 5000);
@@ -263,9 +264,9 @@ namespace SensorExpertGUI.ViewModel.Dialogs.Firmware
                                 }
                             );
 
-                        // When the await resumes, this pause holds the thread for three seconds
-                        // before the replug message is shown.
-                        Thread.Sleep(3000);
+                        // When the await resumes, this pause waits three seconds, without holding
+                        // the thread, before the replug message is shown.
+                        await Task.Delay(3000);
                         DeviceFeedback.SetFeedback(FeedBackType.Info, "Please unplug and plug the device", 5000);
                         isEnableClose = true;
                         RaisePropertyChanged("IsEnableClose");
