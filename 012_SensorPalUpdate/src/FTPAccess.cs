@@ -71,7 +71,7 @@ namespace SensorPal.Update
                         using (StreamReader sr = new StreamReader(responseStream))
                         {
                             string retVal = sr.ReadToEnd();
-                            using (MemoryStream ms = new MemoryStream(new ASCIIEncoding().GetBytes(retVal)))
+                            using (MemoryStream ms = new MemoryStream(new UTF8Encoding().GetBytes(retVal)))
                             {
                                 DataContractJsonSerializer obj = new DataContractJsonSerializer(typeof(FTPJSONStructure));
                                 FTPJSONStructure infoList = (FTPJSONStructure)obj.ReadObject(ms);
@@ -88,6 +88,10 @@ namespace SensorPal.Update
         public static void GetInstaller()
         {
             FTPJSONStructure info = GetInfoFile();
+            if (info == null)
+            {
+                throw new Exception("Could not retrieve the update information.");
+            }
 
             ftpUrl = string.Format("ftp://{0}{1}{6}/{2}/{3}/{4}/{5}",
                 username, @"@", ftpParentUrl, applicationName, installerFolderName, info.ApplicationVersion.LatestFileName, ftpHost);
@@ -98,7 +102,9 @@ namespace SensorPal.Update
             WebRequest wr = WebRequest.Create(ftpUrl);
             wr.Credentials = credentials;
             wr.Method = WebRequestMethods.Ftp.GetFileSize;
-            int fileSize = (int)wr.GetResponse().ContentLength;
+            int fileSize;
+            using (WebResponse sizeResponse = wr.GetResponse())
+                fileSize = (int)sizeResponse.ContentLength;
 
             //For Downloading The File
             FtpWebRequest request = (FtpWebRequest)WebRequest.Create(ftpUrl);
@@ -145,6 +151,10 @@ namespace SensorPal.Update
         public static void GetFirmware()
         {
             FTPJSONStructure info = GetInfoFile();
+            if (info == null)
+            {
+                throw new Exception("Could not retrieve the update information.");
+            }
 
             ftpUrl = string.Format("ftp://{0}{1}{5}/{2}/{3}/{4}",
                 username, @"@", ftpParentUrl, firmwareFolderName, info.FirmwareVersion.LatestFileName, ftpHost);
@@ -155,7 +165,9 @@ namespace SensorPal.Update
             WebRequest wr = WebRequest.Create(ftpUrl);
             wr.Credentials = credentials;
             wr.Method = WebRequestMethods.Ftp.GetFileSize;
-            int fileSize = (int)wr.GetResponse().ContentLength;
+            int fileSize;
+            using (WebResponse sizeResponse = wr.GetResponse())
+                fileSize = (int)sizeResponse.ContentLength;
 
             //For Downloading The File
             FtpWebRequest request = (FtpWebRequest)WebRequest.Create(ftpUrl);

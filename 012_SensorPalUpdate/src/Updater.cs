@@ -133,7 +133,7 @@ namespace SensorPal.Update
                 {
                     using (var a = new StreamReader(path))
                     {
-                        retVal = a.ReadLine();
+                        retVal = a.ReadLine() ?? retVal;
                         a.Dispose();
                     }
                 }

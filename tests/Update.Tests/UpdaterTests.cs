@@ -1,7 +1,8 @@
 /*
- * Runs the updater as the launcher drives it (RunUpdateCheck, then RunUpdate, watching its events) against
- * a local FTP server (ftpserver.py, pyftpdlib) whose folder is laid out as FTPAccess reads it. The fixture
- * points the settings, the application-data folder (XDG_DATA_HOME) and the server at temporary places.
+ * Runs the updater as the launcher drives it (RunUpdateCheck, then RunUpdate, watching its events), and the
+ * downloads its Download state starts, against a local FTP server (ftpserver.py, pyftpdlib) whose folder is
+ * laid out as FTPAccess reads it. The fixture points the settings, the application-data folder (XDG_DATA_HOME)
+ * and the server at temporary places.
  */
 using SensorPal.Update;
 using System;
@@ -159,6 +160,15 @@ namespace Update.Tests
             Assert.Equal("2.5.3.1", updater.GetApplicationCurrentVersion());
             Assert.True(updater.HasApplicationLatestUpdate());
             Assert.Equal(State.Terminate, updater.CurrentState);
+        }
+
+        [Fact]
+        public void NoInfoFileAtDownload_FailsWithTheReason()
+        {
+            ftp.Prepare(null, null);
+
+            Assert.Equal("Could not retrieve the update information.", Assert.Throws<Exception>(() => FTPAccess.GetInstaller()).Message);
+            Assert.Equal("Could not retrieve the update information.", Assert.Throws<Exception>(() => FTPAccess.GetFirmware()).Message);
         }
     }
 }
