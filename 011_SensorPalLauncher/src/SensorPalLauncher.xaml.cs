@@ -263,14 +263,26 @@ namespace SensorPal.Launcher
                         var fileName = Path.GetFileNameWithoutExtension(applicationExeFullPath).ToLower();
                         // Processes are found by the application name and counted only if their
                         // module path lies under the executable's directory, so a program with the
-                        // same name elsewhere is ignored.
+                        // same name elsewhere is ignored. One whose module cannot be read (elevated,
+                        // other bitness, just exited) is counted, and each process is released.
                         var procs = Process.GetProcessesByName(FTPAccess.applicationName);
 
                         foreach (var proc in procs)
                         {
-                            if (proc.MainModule.FileName.StartsWith(fullPath, StringComparison.InvariantCultureIgnoreCase))
+                            try
+                            {
+                                if (proc.MainModule.FileName.StartsWith(fullPath, StringComparison.InvariantCultureIgnoreCase))
+                                {
+                                    foundIt = true;
+                                }
+                            }
+                            catch (Exception)
                             {
                                 foundIt = true;
+                            }
+                            finally
+                            {
+                                proc.Dispose();
                             }
                         }
 
