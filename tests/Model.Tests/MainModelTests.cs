@@ -97,6 +97,34 @@ namespace Model.Tests
         }
 
         [Fact]
+        public void ToolWithASubToolWithoutControlIsCopiedFromTheToolBox()
+        {
+            MainModel main = new MainModel();
+            NormalToolControl toolBoxFiltering = (NormalToolControl)main.SequenceDetails.CurrentToolBoxControls[1].Tools.First(tool => tool.ToolName == "Filtering");
+            toolBoxFiltering.SubTools.Add(new SubTool { SubToolName = "Filter Type", SubToolUnit = string.Empty });
+
+            NormalToolControl filtering = (NormalToolControl)main.SequenceDetails.GetNewToolRegisterMapFromToolBox("Filtering", false);
+            SubTool subTool = (SubTool)filtering.SubTools.Single();
+            Assert.NotSame(toolBoxFiltering.SubTools[0], subTool);
+            Assert.Equal("Filter Type", subTool.SubToolName);
+            Assert.Null(subTool.ToolControl);
+        }
+
+        [Fact]
+        public void ToolWithARegisterMapSubToolIsCopiedFromTheToolBox()
+        {
+            MainModel main = new MainModel();
+            NormalToolControl toolBoxShunt = (NormalToolControl)main.SequenceDetails.CurrentToolBoxControls[1].Tools.First(tool => tool.ToolName == "Shunt");
+            toolBoxShunt.SubTools.Add(new SubToolMap { SubToolName = "Register Map", SubToolBitLength = 8 });
+
+            NormalToolControl shunt = (NormalToolControl)main.SequenceDetails.GetNewToolRegisterMapFromToolBox("Shunt", false);
+            SubToolMap subTool = Assert.IsType<SubToolMap>(shunt.SubTools.Single());
+            Assert.NotSame(toolBoxShunt.SubTools[0], subTool);
+            Assert.Equal("Register Map", subTool.SubToolName);
+            Assert.Equal(8, subTool.SubToolBitLength);
+        }
+
+        [Fact]
         public void MeasurementsOfTwoTechniquesFillTheirCheckpointsAndGraphTypesSwitch()
         {
             MainModel main = new MainModel();

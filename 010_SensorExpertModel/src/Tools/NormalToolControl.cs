@@ -37,8 +37,16 @@ namespace SensorExpertModel.Tools
             {
                 foreach (var st in tool.SubTools)
                 {
+                    if (st is SubToolMap)
+                    {
+                        this.SubTools.Add(new SubToolMap(st));
+                        continue;
+                    }
                     SubTool subTool = new SubTool(st as SubTool, isCopyValue);
-                    subTool.ToolControl.ToolReference = this;
+                    if (subTool.ToolControl != null)
+                    {
+                        subTool.ToolControl.ToolReference = this;
+                    }
                     this.SubTools.Add(subTool);
                 }
             }
