@@ -299,7 +299,7 @@ namespace SensorExpertModel
                 if (this.CheckPointModel.Count > 0)
                 {
                     this.CheckPointModel[0].CurrentGraphXValue = graphData.XAxisSeries;
-                    this.CheckPointModel[0].CurrentGraphXValue = graphData.XAxisSeries;
+                    this.CheckPointModel[0].CurrentGraphYValue = new List<List<double>>(graphData.YAxesSeries);
                     this.CheckPointModel[0].GraphXValue = graphData.XAxisSeries;
                     this.CheckPointModel[0].GraphYValue = graphData.YAxesSeries;
                 }

@@ -25,6 +25,7 @@ namespace SensorExpertModel.RegisterMapDetails
         {
             this.ControlName = fieldControl.ControlName;
             this.ControlType = fieldControl.ControlType;
+            this.DefaultValue = fieldControl.DefaultValue;
             if (isCopyValue)
             {
                 this.ControlValue = fieldControl.ControlValue;
@@ -33,6 +34,7 @@ namespace SensorExpertModel.RegisterMapDetails
             this.MaxValue = fieldControl.MaxValue;
             this.MinValue = fieldControl.MinValue;
             this.ValidValues = fieldControl.ValidValues;
+            this.Visibility = fieldControl.Visibility;
         }
 
         #region Properties

@@ -132,6 +132,10 @@ namespace SensorExpertModel.Tools
             { 
                 return false; 
             }
+            if ((this.ToolControl == null) != ((subTool as SubTool).ToolControl == null))
+            {
+                return false;
+            }
             if (this.ToolControl != null && 
                 this.ToolControl.ControlValue != (subTool as SubTool).ToolControl.ControlValue)
             {
