@@ -6,7 +6,7 @@
  * one 4-byte field after another behind the base header. GetGraphData calls that same parser on
  * the plot settings' sequence, then reads the firmware results in records of six values per
  * sample. Two field layouts coexist: the handler's variant decides which subtool names are parsed,
- * while the options object reads the application setting itself to decide its size and encoding.
+ * and the options object it builds takes that variant to decide its size and encoding.
  * The handler also keeps the Nyquist real-axis range across calls.
  */
 using System;
@@ -173,7 +173,7 @@ namespace Technique.ThreeWireImpedance
                         unit.Insert(0, "Frequency (Hz)");
                         break;
                     case "Nyquist":
-                        unit.Insert(0, "Real (mΩ)");
+                        unit.Insert(0, "Real (Ω)");
                         break;
                     default:
                         //unknown name. do not proceed further.
@@ -223,7 +223,7 @@ namespace Technique.ThreeWireImpedance
                     case "Nyquist":
                         // Nyquist plots real against imaginary in both modes, so the time unit
                         // chosen above does not apply to its axes.
-                        unit.Insert(0, "Real (mΩ)");
+                        unit.Insert(0, "Real (Ω)");
                         break;
                     default:
                         //unknown name. do not proceed further.
@@ -346,7 +346,7 @@ namespace Technique.ThreeWireImpedance
         {
             // Starts from the constructor defaults, so any setting absent from the sequence keeps
             // its default value in the result.
-            ThreeWireImpedanceMeasurementOptions impedanceOptions = new ThreeWireImpedanceMeasurementOptions();
+            ThreeWireImpedanceMeasurementOptions impedanceOptions = new ThreeWireImpedanceMeasurementOptions(variant);
             // Only steps named exactly "Three Wire Impedance" are read; if several exist, later
             // values overwrite earlier ones.
             if (sequenceSpec != null)
@@ -371,6 +371,7 @@ namespace Technique.ThreeWireImpedance
                                     case "Num Results (-1 = inf)":
                                         //This is value used in UI visualization.
                                         impedanceOptions.NumResults = int.Parse(subtool.SubToolValue);
+                                        impedanceOptions.NumOfData = impedanceOptions.NumResults;
                                         break;
                                     case "Measure Interval":
                                         //This is value used in UI visualization.
@@ -570,12 +571,11 @@ namespace Technique.ThreeWireImpedance
         /// <summary>
         /// Default values mirroring firmware values
         /// </summary>
-        public ThreeWireImpedanceMeasurementOptions() : base(MeasurementTechnique.ThreeWireImpedance)
+        public ThreeWireImpedanceMeasurementOptions(TechniqueVariant variant) : base(MeasurementTechnique.ThreeWireImpedance)
         {
-            // The options object reads the variant from the application setting itself,
-            // independently of the handler, and that choice fixes both _size and the Encode
+            // The handler passes its own variant, and that choice fixes both _size and the Encode
             // layout.
-            variant = (TechniqueVariant)Properties.Settings.Default.TechniqueVariant;
+            this.variant = variant;
             if (variant == TechniqueVariant.MeasureWare)
             {
                 // Each BitConverter.GetBytes call on a 4-byte uint, int or float adds 4, so this
@@ -598,6 +598,7 @@ namespace Technique.ThreeWireImpedance
                 this.Channel = 0;//CHANNEL_0;
                 this.CurrentRange = 0;//RALDAREN_AFE_CURRENT_RANGE_1p2uA;
                 this.NumResults = -1;
+                this.NumOfData = -1; // GetGraphData's sample count, kept equal to NumResults
                 this.PowerMode = 0;//RALDAREN_AFE_POWER_MODE_LP;
                 this.AmplitudePP = (float)20.0;
                 this.VBias = (float)0.0;

@@ -154,7 +154,7 @@ namespace Technique.CyclicVoltammetry
                         resultsPtr = i * minValueItems;
                         sampleTimeValue = gs.FirmwareResults[resultsPtr + 1] / multiplierE;
                         resultValue = gs.FirmwareResults[resultsPtr + 0] / multiplierI;
-                        resultValueCode = gs.FirmwareResults[resultsPtr + 2];
+                        resultValueCode = gs.FirmwareResults[resultsPtr + 2] / timeMultiple;
                         sampleTimeMult = gs.FirmwareResults[resultsPtr + 4];
                         switch (gs.GraphID)
                         {
@@ -186,7 +186,7 @@ namespace Technique.CyclicVoltammetry
                     gd.UpdateInfoPanelItem("Scan Time", scanTimems.ToString("0.00") + " " + unitsE);
 
                     // Update Sample Period
-                    sampleTime = sampleTimeMult * timeMultiple;
+                    sampleTime = sampleTimeMult;
                     gd.UpdateInfoPanelItem("Sample Period", sampleTime.ToString("0.00") + " " + "ms");
                 }
             }
@@ -195,7 +195,7 @@ namespace Technique.CyclicVoltammetry
         public override MeasurementOptions GetOptionsFromSequenceSpec(SequenceSpec.SequenceSpec sequenceSpec)
         {
             // Set default CV parameters
-            CyclicVoltammetryMeasurementOptions options = new CyclicVoltammetryMeasurementOptions();
+            CyclicVoltammetryMeasurementOptions options = new CyclicVoltammetryMeasurementOptions(variant);
 
             // Check Sequence Check
             if (sequenceSpec != null)

@@ -42,11 +42,11 @@ namespace Technique.CyclicVoltammetry
         private TechniqueVariant variant;  // AD5940Basic or MeasureWare
 
         /// <summary>
-        /// Constructor for CV Measurement Options - initialise values based on the variant
+        /// Constructor for CV Measurement Options - initialise values based on the handler's variant
         /// </summary>
-        public CyclicVoltammetryMeasurementOptions() : base(MeasurementTechnique.CyclicVoltammetry)
+        public CyclicVoltammetryMeasurementOptions(TechniqueVariant variant) : base(MeasurementTechnique.CyclicVoltammetry)
         {
-            this.variant = (TechniqueVariant)(int)Properties.Settings.Default.TechniqueVariant;
+            this.variant = variant;
 
             // Initialise parameters depending on the variant - MeasureWare or AD5940Basic
             if (variant == TechniqueVariant.MeasureWare)

@@ -105,7 +105,7 @@ namespace Technique.LinearSweepVoltammetry
                     int ilsv = i * structsize;
                     adc_current_data_packed = gs.FirmwareResults[ilsv + (int)ResultsOffset.Current] / currentFactor;
                     adc_stimulus_data_packed = gs.FirmwareResults[ilsv + (int)ResultsOffset.Stimulus] / stimulusFactor;
-                    adc_data_deobfuscated = gs.FirmwareResults[ilsv + (int)ResultsOffset.SampleTime];
+                    adc_data_deobfuscated = gs.FirmwareResults[ilsv + (int)ResultsOffset.SampleTime] / timeFactor;
                     sampleTime = gs.FirmwareResults[ilsv + (int)ResultsOffset.SamplePeriod];
 
                     switch (gs.GraphID)
@@ -131,7 +131,7 @@ namespace Technique.LinearSweepVoltammetry
                 gd.UpdateInfoPanelItem("Results", data_sent);
                 gd.UpdateInfoPanelItem("Scan Time", totalTime.ToString("0.00") + " " + timeLabel);
                 // calculate sample period in milliseconds
-                time_capture_start = sampleTime * timeFactor; // in ms
+                time_capture_start = sampleTime; // in ms
                 gd.UpdateInfoPanelItem("Sample Period", time_capture_start.ToString("0.00") + " ms");
             }
         }

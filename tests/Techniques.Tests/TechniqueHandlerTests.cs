@@ -18,11 +18,14 @@ namespace Techniques.Tests
     {
         static readonly SequenceSpec.SequenceSpec Empty = new SequenceSpec.SequenceSpec { SequenceSteps = new List<SequenceStep>() };
 
-        /// <summary>Creates the handler as UARTWrapper does; number parsing then runs under the invariant culture.</summary>
-        static MeasurementHandlerBase Load(string t)
+        /// <summary>Creates the handler as UARTWrapper does, or for the given TechniqueVariant member; number parsing then
+        /// runs under the invariant culture.</summary>
+        static MeasurementHandlerBase Load(string t, string variant = null)
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            return (MeasurementHandlerBase)Activator.CreateInstance(Type.GetType($"Technique.{t}.{t}Handler, Technique.{t}", true));
+            Type type = Type.GetType($"Technique.{t}.{t}Handler, Technique.{t}", true);
+            if (variant == null) return (MeasurementHandlerBase)Activator.CreateInstance(type);
+            return (MeasurementHandlerBase)Activator.CreateInstance(type, Enum.Parse(type.Assembly.GetType($"Technique.{t}.TechniqueVariant", true), variant));
         }
 
         /// <summary>Every FeedbackOfActions the handler raises, in order, as UARTWrapper's PropertyChanged handler sees them.</summary>
@@ -33,13 +36,14 @@ namespace Techniques.Tests
             return seen;
         }
 
-        /// <summary>One step; subtools "Name=Value|UIValue;..." (a missing part is empty, so reading the wrong one fails).</summary>
+        /// <summary>One step; subtools "Name=Value|UIValue;..." (a missing part is empty, so reading the wrong one fails; the
+        /// last '=' ends the name).</summary>
         static SequenceSpec.SequenceSpec Spec(string step, string subtools) => new SequenceSpec.SequenceSpec
         {
             SequenceSteps = new List<SequenceStep> { new SequenceStep { StepName = step, StepValues = subtools.Split(';').Select(s =>
             {
-                string[] nv = s.Split(new[] { '=' }, 2), v = nv[1].Split('|');
-                return new SubToolValues { SubToolName = nv[0], SubToolValue = v[0], SubToolUIValue = v.Length > 1 ? v[1] : "" };
+                string[] v = s.Substring(s.LastIndexOf('=') + 1).Split('|');
+                return new SubToolValues { SubToolName = s.Remove(s.LastIndexOf('=')), SubToolValue = v[0], SubToolUIValue = v.Length > 1 ? v[1] : "" };
             }).ToList() } }
         };
 
@@ -60,7 +64,7 @@ namespace Techniques.Tests
             "Start Frequency=|200;Points=|5;Amplitude=|400;Enable=1;Stop Frequency=|20000;Logarithmic=1;Power Mode=1;Sample Rate=10;Internal RTIA Selection=2;Calibration Resistor=1000.7;Filter Level=131844;Hanning Window=0;DFT Number=9;PGA Gain Select=1;Reference Electrode=65540;Counter Electrode=32;Sense Electrode=1048592",
             "f10 i5 f1000 u32 u4 u16 u16 u1 u2 u1 u1 u27 f400 f-0 f200 u9 u2 u0 u1 u3 u4 u3 u1 f200 f20000 u5 u1",
             "Nyquist", 0, "10 60 200 0 0 100 2 -90 2000 100 1 100",
-            "Real (mΩ)|Imaginary", "5 0;8.6603 -2", "Acquired Samples=2 / 5;Magnitude (Ω)=2.000;Phase=-90.000;Frequency (Hz)=2000")]
+            "Real (Ω)|Imaginary", "5 0;8.6603 -2", "Acquired Samples=2 / 5;Magnitude (Ω)=2.000;Phase=-90.000;Frequency (Hz)=2000")]
         [InlineData("BioImpedance", 12, "Bio Impedance", "PlaceHolderValue1=|1.5;PlaceHolderValue2=|-2.25", "f1.5 f-2.25",
             "Current", 3, "1 1.25 3 2.5", "Time (s)|Current (μA)", "1 3;1.25 2.5", "Acquired Samples=5;Current (μA)=2.500;Time (s)=3")]
         [InlineData("BodyImpedance", 3, "Body Impedance",
@@ -84,7 +88,7 @@ namespace Techniques.Tests
         [InlineData("CyclicVoltammetry", 9, "Cyclic Voltammetry",
             "RLoad=2;Initial Potential=-500;Final Potential=500;Step Potential=5;Scan Rate=100;Cycle Count=|2;Current Range=0.5;Calibration Resistor=1000;Quiet Time=0.5;VZero Start=1100;VZero Peak=1200;PGA Gain Select=1;ADC Reference Voltage=1800",
             "f-500 f500 f5 f100 i2 f0.5 f0.5 f1000 f1100 f1200 u1 f1800 u2",
-            "CV Response", 0, "1500 -400 2 0 0.05 2500 -300 4 1 0.05",
+            "CV Response", 0, "1500 -400 2000 0 50 2500 -300 4000 1 50",
             "Time (s)|Current (μA)|Stimulus (mV)", "2 4;1.5 2.5;-0.4 -0.3", "Results=2 / 400;Scan Time=10.00 s;Sample Period=50.00 ms")]
         [InlineData("Electrocardiogram", 7, "Electrocardiogram", "Filter Level=513;PGA Gain Select=3", "u3 u2 u1",
             "ECG", 0, "100 500000 -50 2500000", "Time (s)|ADC Code", "0.5 2.5;100 -50", "Acquired Samples=2;Time Elapsed (s)=2")]
@@ -96,8 +100,13 @@ namespace Techniques.Tests
         [InlineData("LinearSweepVoltammetry", 8, "Linear Sweep Voltammetry",
             "RLoad=3;Initial Potential=0;Final Potential=800;Step Potential=4;Scan Rate=400;Cycle Count=|0;Current Range=2;Calibration Resistor=500;Quiet Time=1;VZero Start=1000;VZero Peak=1400;PGA Gain Select=2;ADC Reference Voltage=1820",
             "f0 f800 f4 f400 i1 f1 f2 f500 f1000 f1400 u2 f1820 u3",
-            "Current vs Voltage", 0, "2000000 100 5 0 0.002 3000000 200 10 1 0.002",
+            "Current vs Voltage", 0, "2000000 100 5 0 2 3000000 200 10 1 2",
             "Stimulus (mV)|Current (mA)", "0.1 0.2;2 3", "Results=2 / 200;Scan Time=2.00 s;Sample Period=2.00 ms")]
+        [InlineData("LinearSweepVoltammetry", 8, "Linear Sweep Voltammetry",
+            "RLoad=3;Initial Potential=0;Final Potential=800;Step Potential=4;Scan Rate=400;Cycle Count=|0;Current Range=2;Calibration Resistor=500;Quiet Time=1;VZero Start=1000;VZero Peak=1400;PGA Gain Select=2;ADC Reference Voltage=1820",
+            "f0 f800 f4 f400 i1 f1 f2 f500 f1000 f1400 u2 f1820 u3",
+            "LSV Response", 0, "2000000 100 500 0 2 3000000 200 1000 1 2",
+            "Time (s)|Current (mA)|Stimulus (mV)", "0.5 1;2 3;0.1 0.2", "Results=2 / 200;Scan Time=2.00 s;Sample Period=2.00 ms")]
         [InlineData("SquareWaveVoltammetry", 10, "Square Wave Voltammetry",
             "RLoad=1;Initial Potential=-200;Final Potential=200;Step Potential=2;Current Range=0.005;Bidirectional=1;Calibration Resistor=750;Quiet Time=0.25;VZero Start=1200;VZero Peak=1250;PGA Gain Select=4;ADC Reference Voltage=1700;Frequency=25;Amplitude=10;ADC Positive Input=30;ADC Negative Input=5",
             "f-200 f200 f2 u1 f0.25 f0.005 f750 f1200 f1250 u4 f1700 u1 f25 f10 u30 u5",
@@ -126,6 +135,39 @@ namespace Techniques.Tests
                 for (int i = 0; i < expected[c].Length; i++) Assert.Equal(expected[c][i], gd.PlotValues[c][i], 4);
             }
             Assert.Equal(info, string.Join(";", gd.InfoLabels.Select((l, i) => l + "=" + gd.InfoValues[i])));
+        }
+
+        /// <summary>A handler made for the MeasureWare variant, whatever the setting says, encodes that variant's layout with the
+        /// values it parsed.</summary>
+        [Theory]
+        [InlineData("ThreeWireImpedance", 4, "Three Wire Impedance",
+            "Channel=1;Num Results (-1 = inf)=4;Measure Interval=0.5;Frequency=500;Amplitude (Pk-Pk)=30;Sensor Bias=100;Current Range=2;Power Mode=1",
+            "u1 u2 i4 f0.5 u1 f30 f100 u12 u0 f500 f1000")]
+        [InlineData("CyclicVoltammetry", 9, "Cyclic Voltammetry",
+            "Channel=2;Initial Potential=-200;Peak Potential=600;Step Potential=4;Scan Rate=50;Current Range=3;Equilibration=1.5",
+            "i2 f-200 f600 f4 f50 f1.5 i3")]
+        public void HandlerMadeForAVariantEncodesThatVariant(string t, int id, string step, string subtools, string fields)
+        {
+            MeasurementHandlerBase h = Load(t, "MeasureWare");
+            List<Feedback> feedback = Record(h);
+            byte[] body = Fields(fields);
+            byte[] header = BitConverter.GetBytes(1).Concat(BitConverter.GetBytes(12 + body.Length)).Concat(BitConverter.GetBytes(id)).ToArray();
+            Assert.Equal(header.Concat(body), h.GetOptionsFromSequenceSpec(Spec(step, subtools)).Encode());
+            Assert.Empty(feedback);
+        }
+
+        /// <summary>The MeasureWare three-wire graph spans and counts the "Num Results" samples asked for.</summary>
+        [Fact]
+        public void ThreeWireImpedanceMeasureWareGraphSpansItsResults()
+        {
+            MeasurementHandlerBase h = Load("ThreeWireImpedance", "MeasureWare");
+            var gs = new GraphPlotSettings(0, "Impedance (Mag)", Spec("Three Wire Impedance", "Num Results (-1 = inf)=4"),
+                Numbers("10 -30 500 0 0 1000 20 -40 500 1000 1 1000").Select(d => (float)d).ToList());
+            h.GetGraphData(gs, out GraphPlotData gd);
+            Assert.Equal(new[] { "Time (ms)", "Magnitude (Ω)" }, gd.PlotLabels);
+            Assert.Equal(4, gd.WindowSize);
+            Assert.Equal(new double[] { 0, 1 }, gd.PlotValues[0]);
+            Assert.Equal("2 / 4", gd.InfoValues[0]);
         }
 
         /// <summary>labels null: the handler throws ArgumentException; otherwise the columns it makes, all left at zero.</summary>
