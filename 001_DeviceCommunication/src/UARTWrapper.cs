@@ -304,6 +304,7 @@ namespace DeviceCommunication
                         FeedbackMessage = "Error in opening connection. Invalid response from firmware."
                     };
 
+                serialPort.Close();
                 return false;
             }
             else
@@ -349,7 +350,7 @@ namespace DeviceCommunication
             catch (Exception ee)
             {
                 FeedbackMessage = "\nError in reading data" + ee.Message;
-                return "error";
+                return null;
             }
         }
 
@@ -413,10 +414,10 @@ namespace DeviceCommunication
             uint status;
 
             /* Call function to request status  */
-            CmdCMD_GET_MEASUREMENT_STATUS (out cmdJSONResponse, out status);
+            CmdStatus cmdStatus = CmdCMD_GET_MEASUREMENT_STATUS (out cmdJSONResponse, out status);
 
             /* cmdJSONResponse  can be read, but status is zero when data is ready */
-            if (status == 0)
+            if (status == 0 && cmdStatus == CmdStatus.RESPONSE_OK)
             {
                 complete = true;
             }
@@ -424,7 +425,7 @@ namespace DeviceCommunication
             {
                 complete = false;
             }
-            return true;
+            return cmdStatus == CmdStatus.RESPONSE_OK || cmdStatus == CmdStatus.RESPONSE_BUSY;
         }
 
         
@@ -617,13 +618,25 @@ namespace DeviceCommunication
                     newMeasurementHandler.PropertyChanged += Handler_PropertyChanged;
                     sequencePacket = newMeasurementHandler.GetOptionsFromSequenceSpec(sequenceSpec).Encode();
                 }
-                catch (FileNotFoundException)
+                catch (FileNotFoundException fe)
                 {
-                    sequencePacket = new List<byte>();
+                    this.FeedbackOfActions =
+                        new Feedback()
+                        {
+                            FeedbackType = FeedBackType.Failure,
+                            FeedbackMessage = "Program issue : " + fe.Message
+                        };
+                    return cmdStatus;
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    sequencePacket = new List<byte>();
+                    this.FeedbackOfActions =
+                        new Feedback()
+                        {
+                            FeedbackType = FeedBackType.Failure,
+                            FeedbackMessage = "Program issue : " + e.Message
+                        };
+                    return cmdStatus;
                 }
             
 
@@ -658,7 +671,7 @@ namespace DeviceCommunication
                 if (cmdStatus == CmdStatus.RESPONSE_OK)
                 {
                     cmdJSONResponse = (SequenceHandlerResponse)BitConverter.ToUInt32((payload.GetRange(0, 4)).ToArray(), 0);
-                    cmdJSONIndex = BitConverter.ToUInt32((payload.GetRange(0, 4)).ToArray(), 0);
+                    cmdJSONIndex = BitConverter.ToUInt32((payload.GetRange(4, 4)).ToArray(), 0);
                 }
                 else
                 {
@@ -781,7 +794,7 @@ namespace DeviceCommunication
 
             }
 
-            if (cmdStatus == CmdStatus.RESPONSE_OK)
+            if (cmdStatus == CmdStatus.RESPONSE_OK || (cmdStatus == CmdStatus.RESPONSE_BUSY && payload.Count > 0))
             {
                 numresults = BitConverter.ToUInt32(payload.GetRange(0, 4).ToArray(), 0);
 
@@ -1000,7 +1013,8 @@ namespace DeviceCommunication
 
                     if (receivedbytes[0] == (byte)SpecialPacketBytes.CMD_MRKR)
                     {
-                        if (dataready == true)
+                        // A marker right after the opening one ends no frame: the frame opens again
+                        if (dataready == true && unprocessedbytes.Count > 0)
                         {
                             break;
                         }
@@ -1064,6 +1078,10 @@ namespace DeviceCommunication
                 return (CmdStatus)temp_int;
             }
             catch (ApplicationException)
+            {
+                return CmdStatus.RESPONSE_CMD_FAILED;
+            }
+            catch (ArgumentException)
             {
                 return CmdStatus.RESPONSE_CMD_FAILED;
             }

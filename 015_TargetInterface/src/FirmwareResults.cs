@@ -43,7 +43,7 @@ namespace TargetInterface
 
 	        num_elements_remaining -= bufferoffset;
 
-            for ( i = 0; i < num_elements_remaining; i +=  2 )
+            for ( i = 0; i + 1 < num_elements_remaining; i +=  2 )
             {
                 fifoelements.Add( ( firmwarecircularbufferresults[ i + bufferoffset ] ) + ( firmwarecircularbufferresults[ i + bufferoffset + 1 ] << 16 ) );
             }

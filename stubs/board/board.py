@@ -13,11 +13,12 @@ Answers:
   DEFINE (1)            OK, payload code 0, index 0; the data (the encoded measurement options) is kept and written
                         to --options FILE; its header is LE i32 version, size, technique id
   START (2)             OK, code 0; the measurement runs from point 0
-  GET_RESULTS (3)       OK; up to --per-answer points (default 4) not yet sent, each as F float32 LE values; payload =
+  GET_RESULTS (3)       OK (with --busy: BUSY while points remain after this answer); up to --per-answer points (default 4) not yet sent, each as F float32 LE values; payload =
                         LE u32 word count (2 per float) + 28 zero bytes + floats, so a float is never split
   TERMINATE (4)         OK, code 0; the measurement stops
   GET_STATUS (5)        OK, code 0 + status 1 (running) while points remain unsent, else 0 (complete)
   any other command     UNIMPLEMENTED (1), N = 0;   bad CRC: CRC_FAILED (5), N = 0
+  --markers N opens each answer with N markers; --short answers every command with a status-only frame (no N, no data).
 Values: float k of point p (p counts from 0 over the measurement, --points points in all, default 10) is
   100 * t + p + k / 10   (t = technique id from the options, 0 if none), rounded to float32.
 F = floats per point that the technique's handler reads (unknown technique or no options: 2).
@@ -30,7 +31,7 @@ import termios
 import tty
 
 MARKER, ESCAPE = 0x7E, 0x7D
-OK, UNIMPLEMENTED, CRC_FAILED = 0, 1, 5
+OK, UNIMPLEMENTED, CRC_FAILED, BUSY = 0, 1, 5, 7
 # floats per point by technique id; a dict picks the variant by the options' size (MeasureWare / AD5940Basic)
 FLOATS = {0: {40: 3, 36: 2}, 1: 3, 3: 6, 4: 6, 5: 6, 6: 6, 7: 2, 8: 5, 9: {40: 2, 64: 5}, 10: {48: 2, 76: 5},
           11: 2, 12: 2, 13: 6}
@@ -53,8 +54,9 @@ def escape(data):
     return bytes(out)
 
 
-def frame(status, payload=b''):
-    body = escape(bytes(3) + struct.pack('<III', 0, status, len(payload)) + payload)
+def frame(status, payload=b'', short=False):
+    header = struct.pack('<II', 0, status) if short else struct.pack('<III', 0, status, len(payload))
+    body = escape(bytes(3) + header + payload)
     return bytes((MARKER,)) + body + escape(struct.pack('<H', crc16(body))) + bytes((MARKER,))
 
 
@@ -105,7 +107,8 @@ class Board:
             self.running, self.sent = True, 0
             return frame(OK, bytes(4))
         if cmd == 3:
-            return frame(OK, self.results())
+            results = self.results()
+            return frame(BUSY if self.args.busy and self.sent < self.args.points else OK, results)
         if cmd == 4:
             self.running = False
             return frame(OK, bytes(4))
@@ -122,7 +125,8 @@ class Board:
             for b in data:
                 if b == MARKER:
                     if inframe and body:
-                        os.write(fd, self.answer(bytes(body)))
+                        answer = frame(OK, short=True) if self.args.short else self.answer(bytes(body))
+                        os.write(fd, bytes((MARKER,)) * (self.args.markers - 1) + answer)
                         body = bytearray()
                     inframe = True
                 elif inframe:
@@ -135,6 +139,9 @@ def main():
     p.add_argument('--points', type=int, default=10, help='points per measurement')
     p.add_argument('--per-answer', type=int, default=4, help='most points in one GET_RESULTS answer')
     p.add_argument('--options', help='file that receives the data of each DEFINE')
+    p.add_argument('--busy', action='store_true', help='GET_RESULTS answers BUSY, with the data, while points remain')
+    p.add_argument('--markers', type=int, default=1, help='markers that open each answer')
+    p.add_argument('--short', action='store_true', help='answer every command with a status-only frame')
     args = p.parse_args()
     fd = os.open(args.device, os.O_RDWR | os.O_NOCTTY)
     tty.setraw(fd, termios.TCSANOW)  # TCSANOW: TCSAFLUSH would drop a command that has already arrived

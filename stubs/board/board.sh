@@ -8,7 +8,8 @@
 # PORT: the host end, a symlink to the pty, named /dev/ttyS<n> (or /dev/ttyUSB<n>) so Mono's SerialPort.GetPortNames()
 #   lists it; use a different PORT per test project (they run in parallel). Needs root for /dev.
 # board.py options: --points N (points per measurement, default 10), --per-answer M (points per GET_RESULTS answer,
-#   default 4), --options FILE (each DEFINE's data, i.e. the encoded measurement options, is written there).
+#   default 4), --options FILE (each DEFINE's data, i.e. the encoded measurement options, is written there),
+#   --busy, --markers N, --short (answers framed as the board may also send them; see board.py).
 # --no-board: only the pty pair, nobody answers on the device end.
 # The host process must run with LD_PRELOAD=<this folder>/ptyioctl.so, or Mono's SerialPort.Open fails on the pty
 #   (ENOTTY on the modem-line ioctls). board.targets does that for a test project.

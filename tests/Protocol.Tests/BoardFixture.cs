@@ -5,12 +5,14 @@ namespace Protocol.Tests
 {
     /// <summary>
     /// Starts the board stand-in (stubs/board/board.sh) on <see cref="Port"/> and a pty pair with nobody on the other
-    /// end on <see cref="SilentPort"/>; stops both when the tests are done.
+    /// end on <see cref="SilentPort"/>; stops both, and a stand-in a test started on <see cref="OtherPort"/>, when the tests
+    /// are done.
     /// </summary>
     public sealed class BoardFixture : IDisposable
     {
         public const string Port = "/dev/ttyS90";
         public const string SilentPort = "/dev/ttyS91";
+        public const string OtherPort = "/dev/ttyS94";
         public const int Points = 5;
 
         public BoardFixture()
@@ -27,6 +29,7 @@ namespace Protocol.Tests
         {
             BoardScript.Run("stop " + Port);
             BoardScript.Run("stop " + SilentPort);
+            BoardScript.Run("stop " + OtherPort);
             File.Delete(OptionsFile);
         }
     }

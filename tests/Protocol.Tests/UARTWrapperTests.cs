@@ -44,6 +44,71 @@ namespace Protocol.Tests
         }
 
         /// <summary>
+        /// A board that opens its answer with two markers is read; a status-only frame is a failed command.
+        /// </summary>
+        [Theory]
+        [InlineData("--markers 2", true)]
+        [InlineData("--short", false)]
+        public void OpenConnection_OtherFraming_GivesTheCommandResult(string boardOptions, bool expected)
+        {
+            BoardScript.Run("start " + BoardFixture.OtherPort + " " + boardOptions);
+            UARTWrapper uart = new UARTWrapper();
+
+            Assert.Equal(expected, uart.OpenConnection(BoardFixture.OtherPort));
+            uart.CloseConnection();
+        }
+
+        [Fact]
+        public void DefineMeasurementSequence_HandlerNotFound_FailsWithoutSending()
+        {
+            UARTWrapper uart = new UARTWrapper();
+            string json;
+
+            File.Delete(board.OptionsFile);
+            Assert.True(uart.OpenConnection(BoardFixture.Port));
+            Assert.False(uart.DefineMeasurementSequence(Sequence("Impedance"), MeasurementTechnique.Impedance, out json));
+            Assert.Equal(FeedBackType.Failure, uart.FeedbackOfActions.FeedbackType);
+            uart.CloseConnection();
+            Assert.False(File.Exists(board.OptionsFile));
+        }
+
+        [Fact]
+        public void IsMeasurementComplete_StatusFails_ReturnsFalseNotComplete()
+        {
+            UARTWrapper uart = new UARTWrapper();
+            bool complete;
+
+            Assert.True(uart.OpenConnection(BoardFixture.Port));
+            uart.CloseConnection();
+            Assert.False(uart.IsMeasurementComplete(out complete));
+            Assert.False(complete);
+        }
+
+        /// <summary>
+        /// The stand-in answers BUSY while more points remain; the first two points (2 floats each) come with it.
+        /// </summary>
+        [Fact]
+        public void ReadFIFOResults_BusyWithData_GivesTheData()
+        {
+            BoardScript.Run("start " + BoardFixture.OtherPort + " --points 5 --per-answer 2 --busy");
+            UARTWrapper uart = new UARTWrapper();
+            long[] results;
+
+            Assert.True(uart.OpenConnection(BoardFixture.OtherPort));
+            Assert.True(uart.StartMeasurement());
+            Assert.True(uart.ReadFIFOResults(out results));
+            uart.CloseConnection();
+            Assert.NotNull(results);
+            Assert.Equal(new[] { 0f, 0.1f, 1f, 1.1f }, new FirmwareAPI().RawDataExtractFloats(new FirmwareResults(results.ToList(), true).Fifoelements));
+        }
+
+        [Fact]
+        public void FirmwareResults_OddWordCount_PairsTheWholeWords()
+        {
+            Assert.Equal(new List<long> { 1 + (2L << 16) }, new FirmwareResults(new List<long> { 1, 2, 3 }, true).Fifoelements);
+        }
+
+        /// <summary>
         /// Define, start, poll and read a whole measurement; the stand-in sends float k of point p as
         /// 100 * technique id + p + k / 10. "32126" (0x7D7E) puts both special bytes into the options.
         /// </summary>
