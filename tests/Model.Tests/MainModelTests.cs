@@ -133,10 +133,11 @@ namespace Model.Tests
             MeasurementSequence sequence = main.SequenceDetails;
             IEnumerable<double> points = Enumerable.Range(0, ModelFixture.Points).Select(point => (double)point);
 
-            // Cyclic Voltammetry (technique 9, 5 floats a point, float k of point p = 900 + p + k/10): "CV Response" plots float 2
+            // Cyclic Voltammetry (technique 9, 5 floats a point, float k of point p = 900 + p + k/10): "CV Response" plots float 2,
+            // a time in ms, in seconds, since the default scan takes over a second
             CheckpointModel cv = Measure(main, sequence);
             Assert.Equal(ModelFixture.Points * 5, cv.RawRegisterData.Count);
-            AssertSeries(points.Select(p => 900.2 + p), cv.GraphXValue);
+            AssertSeries(points.Select(p => (900.2 + p) / 1000), cv.GraphXValue);
             Assert.Equal(2, cv.GraphYValue.Count);
             Assert.False(main.DeviceCommunicationHandler.IsMeasuring);
 
