@@ -618,16 +618,6 @@ namespace DeviceCommunication
                     newMeasurementHandler.PropertyChanged += Handler_PropertyChanged;
                     sequencePacket = newMeasurementHandler.GetOptionsFromSequenceSpec(sequenceSpec).Encode();
                 }
-                catch (FileNotFoundException fe)
-                {
-                    this.FeedbackOfActions =
-                        new Feedback()
-                        {
-                            FeedbackType = FeedBackType.Failure,
-                            FeedbackMessage = "Program issue : " + fe.Message
-                        };
-                    return cmdStatus;
-                }
                 catch (Exception e)
                 {
                     this.FeedbackOfActions =
