@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Stand-in for the SensorPal board (a test double, NOT the board's firmware).
 
-Speaks UARTWrapper's serial framing (001_DeviceCommunication/src/UARTWrapper.cs) on one end of a pty pair, so the host
+Speaks UARTWrapper's serial framing (DeviceCommunication/UARTWrapper.cs) on one end of a pty pair, so the host
 code can be run without the board.  Started and stopped by board.sh next to this file; stdlib only.
 
 Frames: host -> board  7E.. FF 00 00 Esc(LE u32 cmd, LE i32 len, data) Esc(LE u16 crc) 7E
