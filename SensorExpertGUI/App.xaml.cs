@@ -8,7 +8,7 @@
  * from Settings.ApplicationToolsFile, then a MeasurementDashboardViewModel over that model, then the main
  * window, Application.MainWindow (the owner of dialogs), with that view model as its DataContext.
  *
- * Contract with the XAML side: the main window is class SensorExpertGUI.MainWindow (src/MainWindow.xaml),
+ * Contract with the XAML side: the main window is class SensorExpertGUI.MainWindow (MainWindow.xaml),
  * a Window with a parameterless constructor that hosts SensorExpertGUI.Views.MeasurementDashboardPage
  * (inheriting the DataContext) and whose code-behind runs the view model's WindowLoadedCommand on Loaded
  * and WindowClosingCommand on Closing. App sets nothing else on it.
