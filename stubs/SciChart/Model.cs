@@ -1,6 +1,6 @@
 /*
  * Stand-in for SciChart's data model: ranges, the axis collection, XY data series and the line series
- * view model, with only the members 009 uses.
+ * view model, with only the members SensorExpertGUI uses.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -219,7 +219,7 @@ namespace Techniques.Tests
             else Assert.Equal(Load(t).GetOptionsFromSequenceSpec(Empty).Encode(), options.Encode());
         }
 
-        /// <summary>type null: ignored silently. Names of the other variant are unknown to 003, 016, 019 and 023's defaults.</summary>
+        /// <summary>type null: ignored silently. Names of the other variant are unknown to the ThreeWireImpedance, Amperometry, CyclicVoltammetry and SquareWaveVoltammetry defaults.</summary>
         [Theory]
         [InlineData("FourWireImpedance", "Four Wire Impedance", "Bogus", "FeedbackError")]
         [InlineData("ThreeWireImpedance", "Three Wire Impedance", "Frequency", "Warning")]
