@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using SensorExpertGUI.ViewModel;
 using SensorExpertGUI.ViewModel.ToolViewModels;
-using SensorExpertModel.SwitchMatrixModel;
 
 namespace SensorExpertGUI.Reusables
 {

@@ -6,8 +6,6 @@
 using System.Collections.Generic;
 using Utilities;
 using SensorExpertModel;
-using SensorExpertModel.Structures;
-using SensorExpertModel.SensorData;
 using SensorExpertGUI.ViewModel.Commands;
 
 namespace SensorExpertGUI.ViewModel.Checkpoint

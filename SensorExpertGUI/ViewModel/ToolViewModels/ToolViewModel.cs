@@ -7,11 +7,9 @@
 using System.Windows;
 using System;
 using System.Windows.Controls;
-using SensorExpertModel.SensorData;
 using SensorExpertGUI.ViewModel.Commands;
 using Utilities;
 using SensorExpertModel.Tools;
-using SensorExpertModel.Structures;
 using Utilities.DialogService;
 using SensorExpertGUI.DragAndDropBehavior;
 
