@@ -178,9 +178,7 @@ namespace SensorExpertModel
 
         public string GetLatestVersion()
         {
-            string version = jsonParser.FirmwareVersions.Version;
-
-            return version;
+            return jsonParser.FirmwareVersions.Version;
         }
 
         public KeyValuePair<int, string> SequenceNewTry(MeasurementSequence sequence)
@@ -625,9 +623,7 @@ namespace SensorExpertModel
         {
             if (File.Exists("Config.json"))
             {
-                string text = File.ReadAllText("Config.json");
-
-                Configurations = (Configuration)jsonParser.StringToObject(text, typeof(Configuration));
+                Configurations = (Configuration)jsonParser.StringToObject(File.ReadAllText("Config.json"), typeof(Configuration));
                 if(!this.DeviceCommunicationHandler.PortsAvailable.Contains(Configurations.COMPort))
                 {
                     Configurations.COMPort = string.Empty;
@@ -637,8 +633,7 @@ namespace SensorExpertModel
 
         private void DeviceCommunicationHandler_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            string propertname = e.PropertyName;
-            switch(propertname)
+            switch(e.PropertyName)
             {
                 case "CurrentRegisterData":
                     {
