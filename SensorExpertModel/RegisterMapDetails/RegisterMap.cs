@@ -157,10 +157,10 @@ namespace SensorExpertModel.RegisterMapDetails
             int fieldSize = (fieldStopBit - fieldStartBit) + 1;
             if (controlCharArray.Length <= fieldSize)
             {
-                int count1 = 0;
+                int index = 0;
                 for (int count = fieldStartBit; count <= fieldStopBit; count++)
                 {
-                    charArray[count] = controlCharArray[count1++];
+                    charArray[count] = controlCharArray[index++];
                 }
                 Array.Reverse(charArray);
                 this.RegisterValue = Convert.ToInt64(new string(charArray), 2);
