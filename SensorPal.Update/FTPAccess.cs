@@ -70,11 +70,11 @@ namespace SensorPal.Update
                     using (Stream responseStream = response.GetResponseStream())
                         using (StreamReader sr = new StreamReader(responseStream))
                         {
-                            string retVal = sr.ReadToEnd();
-                            using (MemoryStream ms = new MemoryStream(new UTF8Encoding().GetBytes(retVal)))
+                            string json = sr.ReadToEnd();
+                            using (MemoryStream ms = new MemoryStream(new UTF8Encoding().GetBytes(json)))
                             {
-                                DataContractJsonSerializer obj = new DataContractJsonSerializer(typeof(FTPJSONStructure));
-                                FTPJSONStructure infoList = (FTPJSONStructure)obj.ReadObject(ms);
+                                DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(FTPJSONStructure));
+                                FTPJSONStructure infoList = (FTPJSONStructure)serializer.ReadObject(ms);
                                 return (infoList);
                             }
                         }

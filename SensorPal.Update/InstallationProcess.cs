@@ -38,17 +38,17 @@ namespace SensorPal.Update
             string firmwareLocation = String.Empty;
 
             //Get destination directory path
-            string sourceFile = Path.Combine(FTPAccess.appDataFolderPath, @"install_dir.txt");
+            string installDirFile = Path.Combine(FTPAccess.appDataFolderPath, @"install_dir.txt");
 
             //Get firmware source file
             firmwareLocation = GetLocalFilePath(FTPAccess.appDataFirmwareFolderPath, info.FirmwareVersion.LatestFileName);
 
-            using (StreamReader file = File.OpenText(sourceFile))
+            using (StreamReader file = File.OpenText(installDirFile))
             {
-                string s = "";
-                while ((s = file.ReadLine()) != null)
+                string installDir = "";
+                while ((installDir = file.ReadLine()) != null)
                 {
-                    firmwareDest = GetLocalFilePath(Path.Combine(s, "Firmware Files"), info.FirmwareVersion.LatestFileName);
+                    firmwareDest = GetLocalFilePath(Path.Combine(installDir, "Firmware Files"), info.FirmwareVersion.LatestFileName);
                 }
             }
 

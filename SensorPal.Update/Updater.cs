@@ -131,10 +131,10 @@ namespace SensorPal.Update
                 string path = String.Format(@"{0}\software_version.txt", Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory).Parent.FullName);
                 if (File.Exists(path))
                 {
-                    using (var a = new StreamReader(path))
+                    using (var reader = new StreamReader(path))
                     {
-                        retVal = a.ReadLine() ?? retVal;
-                        a.Dispose();
+                        retVal = reader.ReadLine() ?? retVal;
+                        reader.Dispose();
                     }
                 }
             }
