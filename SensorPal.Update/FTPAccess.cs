@@ -74,8 +74,7 @@ namespace SensorPal.Update
                             using (MemoryStream ms = new MemoryStream(new UTF8Encoding().GetBytes(json)))
                             {
                                 DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(FTPJSONStructure));
-                                FTPJSONStructure infoList = (FTPJSONStructure)serializer.ReadObject(ms);
-                                return (infoList);
+                                return (FTPJSONStructure)serializer.ReadObject(ms);
                             }
                         }
             }

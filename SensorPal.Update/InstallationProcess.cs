@@ -117,7 +117,7 @@ namespace SensorPal.Update
         {
             try
             {
-                string directory = string.Format(@"{0}", FTPAccess.appDataFolderPath);
+                string directory = FTPAccess.appDataFolderPath;
                 if (Directory.Exists(directory))
                 {
                     Directory.Delete(directory, true);
