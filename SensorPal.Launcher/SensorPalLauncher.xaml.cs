@@ -65,7 +65,7 @@ namespace SensorPal.Launcher
             updater.EventNotifyUpdateAvailability += Updater_EventNotifyUpdateAvailability;
             updater.EventNotifyUpdaterBusy += Updater_EventNotifyUpdaterBusy;
             StartButton.Content = $"Start {FTPAccess.applicationName}";
-            Closing += UpdaterWindow_Closing; ;
+            Closing += UpdaterWindow_Closing;
         }
 
         ~SensorPalLauncher()
@@ -259,7 +259,7 @@ namespace SensorPal.Launcher
                     {
                         foundIt = false;
 
-                        var fullPath = Path.GetDirectoryName(applicationExeFullPath);
+                        var applicationDirectory = Path.GetDirectoryName(applicationExeFullPath);
                         var fileName = Path.GetFileNameWithoutExtension(applicationExeFullPath).ToLower();
                         // Processes are found by the application name and counted only if their
                         // module path lies under the executable's directory, so a program with the
@@ -271,7 +271,7 @@ namespace SensorPal.Launcher
                         {
                             try
                             {
-                                if (proc.MainModule.FileName.StartsWith(fullPath, StringComparison.InvariantCultureIgnoreCase))
+                                if (proc.MainModule.FileName.StartsWith(applicationDirectory, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     foundIt = true;
                                 }
