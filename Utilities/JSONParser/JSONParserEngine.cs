@@ -42,9 +42,9 @@ namespace Utilities.JSONParser
         /// <param name="fileName">tools file</param>
         public void ParseJSONData(string fileName)
         {
-            string text = File.ReadAllText(fileName);
-            RegisterFieldMapping = (RegisterFieldMapping)StringToObject(text, typeof(RegisterFieldMapping));
-            Tools = (ToolsData)StringToObject(text, typeof(ToolsData));
+            string json = File.ReadAllText(fileName);
+            RegisterFieldMapping = (RegisterFieldMapping)StringToObject(json, typeof(RegisterFieldMapping));
+            Tools = (ToolsData)StringToObject(json, typeof(ToolsData));
         }
 
         /// <summary>
