@@ -1180,11 +1180,11 @@ namespace DeviceCommunication
             packet.AddRange(EscapePacket(new List<byte>(BitConverter.GetBytes(crc))));
 
             // Add start of message marker
-            packet.Insert(0, 126);
-            packet.Insert(0, 126);
-            packet.Insert(0, 126);
-            packet.Insert(0, 126);
-            packet.Add(126);
+            packet.Insert(0, (byte)SpecialPacketBytes.CMD_MRKR);
+            packet.Insert(0, (byte)SpecialPacketBytes.CMD_MRKR);
+            packet.Insert(0, (byte)SpecialPacketBytes.CMD_MRKR);
+            packet.Insert(0, (byte)SpecialPacketBytes.CMD_MRKR);
+            packet.Add((byte)SpecialPacketBytes.CMD_MRKR);
 
             return packet;
         }
