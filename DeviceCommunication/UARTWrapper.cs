@@ -263,7 +263,7 @@ namespace DeviceCommunication
         /// <returns>Returns true if the firmware answered the version request, else false.</returns>
         public bool OpenConnection(string portName, int baudRate = 230400, short dataBit = 8, StopBits stopBits = StopBits.One, Handshake handshake = Handshake.None, Parity parity = Parity.None)
         {
-            string status;
+            string version;
 
             try
             {
@@ -293,7 +293,7 @@ namespace DeviceCommunication
                
                 throw sp;
             }
-            if(CmdCMD_READ_VERSION(out status) != CmdStatus.RESPONSE_OK)
+            if(CmdCMD_READ_VERSION(out version) != CmdStatus.RESPONSE_OK)
             {
                 FeedbackMessage = "\nError in opening connection. Invalid response from firmware.";
 
@@ -309,8 +309,8 @@ namespace DeviceCommunication
             }
             else
             {             
-                FeedbackMessage = "\nOpened connection successfully. Firmware Version " + status;
-                Version = status;
+                FeedbackMessage = "\nOpened connection successfully. Firmware Version " + version;
+                Version = version;
 
                 return true;
             }
@@ -611,10 +611,10 @@ namespace DeviceCommunication
 
             try
             {
-                String strippedNameSpace = String.Format("Technique.{0}.{0}Handler, Technique.{0}", technique.ToString());
+                String handlerTypeName = String.Format("Technique.{0}.{0}Handler, Technique.{0}", technique.ToString());
                 try
                 {
-                    MeasurementHandlerBase newMeasurementHandler = (MeasurementHandlerBase)Activator.CreateInstance(Type.GetType(strippedNameSpace, true));
+                    MeasurementHandlerBase newMeasurementHandler = (MeasurementHandlerBase)Activator.CreateInstance(Type.GetType(handlerTypeName, true));
                     newMeasurementHandler.PropertyChanged += Handler_PropertyChanged;
                     sequencePacket = newMeasurementHandler.GetOptionsFromSequenceSpec(sequenceSpec).Encode();
                 }
@@ -980,7 +980,7 @@ namespace DeviceCommunication
 
             address = 0; control = 0; payload = null; payloaddatalen = 0;
 
-            int marker_nbits = 0;
+            int skippedcount = 0;
             receivedcount = 0;
             try
             {
@@ -1019,8 +1019,8 @@ namespace DeviceCommunication
                     }
                     else
                     {
-                        marker_nbits++;
-                        if (marker_nbits > 10)
+                        skippedcount++;
+                        if (skippedcount > 10)
                             throw new ApplicationException("Incorrect response");
                     }
                 }
@@ -1058,14 +1058,14 @@ namespace DeviceCommunication
                 payload = UnEscapePacket(unprocessedbytes);
                 address = payload[0];
                 control = BitConverter.ToUInt16(payload.GetRange(1, 2).ToArray(), 0);
-                uint temp_int = BitConverter.ToUInt32(payload.GetRange(7, 4).ToArray(), 0);
+                uint responsestatus = BitConverter.ToUInt32(payload.GetRange(7, 4).ToArray(), 0);
                 payloaddatalen = BitConverter.ToUInt32(payload.GetRange(11, 4).ToArray(), 0);
 
                 uint version = BitConverter.ToUInt32(payload.GetRange(3, 4).ToArray(), 0);
 
                 payload.RemoveRange(0, (int)(payload.Count - payloaddatalen));
 
-                return (CmdStatus)temp_int;
+                return (CmdStatus)responsestatus;
             }
             catch (ApplicationException)
             {
