@@ -74,7 +74,7 @@ namespace SwitchMatrixLogic
                         htmlContents = sr.ReadToEnd();
                     }
 
-                    HTMLDocument doc = new HTMLDocument() as HTMLDocument;
+                    HTMLDocument doc = new HTMLDocument();
                     IHTMLDocument2 doc2 = doc as IHTMLDocument2;
                     doc2.write(htmlContents);
                 }
