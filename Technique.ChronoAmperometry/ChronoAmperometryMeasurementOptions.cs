@@ -6,7 +6,7 @@ namespace Technique.ChronoAmperometry
 {
     public class ChronoAmperometryMeasurementOptions : MeasurementOptions
     {
-        public ChronoAmperometryMeasurementOptions() : base((MeasurementTechnique)11)
+        public ChronoAmperometryMeasurementOptions() : base(MeasurementTechnique.ChronoAmperometry)
         {
             _size += BitConverter.GetBytes(PlaceHolderValue1).Length + BitConverter.GetBytes(PlaceHolderValue2).Length;
         }
