@@ -28,17 +28,17 @@ namespace Technique.ChronoAmperometry
                 gd.PlotValues[1] = new double[0];
                 return;
             }
-            int i = gs.FirmwareResults.Count / 2;
-            gd.PlotValues[0] = new double[i];
-            gd.PlotValues[1] = new double[i];
-            for (int j = 0; j < i; j++)
+            int numDataPoints = gs.FirmwareResults.Count / 2;
+            gd.PlotValues[0] = new double[numDataPoints];
+            gd.PlotValues[1] = new double[numDataPoints];
+            for (int j = 0; j < numDataPoints; j++)
             {
                 gd.PlotValues[0][j] = gs.FirmwareResults[j * 2];
                 gd.PlotValues[1][j] = gs.FirmwareResults[(j * 2) + 1];
                 gd.UpdateInfoPanelItem("Current (μA)", gs.FirmwareResults[(j * 2) + 1].ToString("0.000"));
                 gd.UpdateInfoPanelItem("Time (s)", gs.FirmwareResults[(j * 2)].ToString("0"));
             }
-            gd.NumTotalResults += i;
+            gd.NumTotalResults += numDataPoints;
             gd.UpdateInfoPanelItem("Acquired Samples", gd.NumTotalResults.ToString());
         }
 
