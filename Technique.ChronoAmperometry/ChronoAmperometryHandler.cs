@@ -49,15 +49,13 @@ namespace Technique.ChronoAmperometry
                 ChronoAmperometryMeasurementOptions options = new ChronoAmperometryMeasurementOptions();
                 foreach (var step in sequenceSpec.SequenceSteps)
                 {
-                    string stepName = step.StepName;
-                    switch (stepName)
+                    switch (step.StepName)
                     {
                         case "Chrono Amperometry":
                             {
                                 foreach (var val in step.StepValues)
                                 {
-                                    string subtoolName = val.SubToolName;
-                                    switch (subtoolName)
+                                    switch (val.SubToolName)
                                     {
                                         case "PlaceHolderValue1":
                                             options.PlaceHolderValue1 = float.Parse(val.SubToolUIValue);
