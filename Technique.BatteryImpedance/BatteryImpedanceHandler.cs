@@ -197,7 +197,7 @@ namespace Technique.BatteryImpedance
                         else
                         {
                             //define window size equals to the frequency sweep
-                            gd.WindowSize = (double)st.SweepStop;
+                            gd.WindowSize = st.SweepStop;
                         }
                         break;
                 }
@@ -283,7 +283,7 @@ namespace Technique.BatteryImpedance
                                     }
                                     break;
                                 case "Calibration Resistor":
-                                    soptions.RcalVal = (float)Convert.ToInt32(sv.SubToolValue);
+                                    soptions.RcalVal = Convert.ToInt32(sv.SubToolValue);
                                     break;
                                 default:
                                     FeedbackOfActions = new Utilities.Feedback.Feedback {
