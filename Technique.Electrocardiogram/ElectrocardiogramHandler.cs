@@ -25,14 +25,14 @@ namespace Technique.Electrocardiogram
         public override void GetGraphData(GraphPlotSettings gs, out GraphPlotData gd)
         {
             #region -pro & macro-
-            int div_bolt = 2;
+            int valuesPerSample = 2;
 
             gd = new GraphPlotData();
             gd.NumTotalResults = gs.NumTotalResults;
             gd.WindowSize = 10;
             gd.MinimumX = 0;
 
-            int numDataValues = gs.FirmwareResults.Count / div_bolt;
+            int numDataValues = gs.FirmwareResults.Count / valuesPerSample;
             #endregion
 
             gd.CreateInfoPanelItems(
@@ -57,23 +57,23 @@ namespace Technique.Electrocardiogram
             if (numDataValues > 0)
             {
                 int j;
-                float readings, ttt;
-                uint vnow = 0;
+                float readings, timeSeconds;
+                uint elapsedSeconds = 0;
                 for (int i = 0; i < numDataValues; i++)
                 {
-                    j = i * div_bolt;
+                    j = i * valuesPerSample;
                     
                     readings = gs.FirmwareResults[j];
-                    ttt = gs.FirmwareResults[j + 1] / 1000000f;
-                    vnow = (uint)ttt;
+                    timeSeconds = gs.FirmwareResults[j + 1] / 1000000f;
+                    elapsedSeconds = (uint)timeSeconds;
 
                     gd.UpdateValueItem(
                             new float[] {
-                            ttt,
+                            timeSeconds,
                             readings},
                             index: i);
 
-                    gd.UpdateInfoPanelItem("Time Elapsed (s)", vnow.ToString());
+                    gd.UpdateInfoPanelItem("Time Elapsed (s)", elapsedSeconds.ToString());
 
                 }
 
