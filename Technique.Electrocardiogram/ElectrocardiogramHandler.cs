@@ -98,8 +98,7 @@ namespace Technique.Electrocardiogram
             {
                 foreach (SequenceStep step in sequenceSpec.SequenceSteps)
                 {
-                    var stepName = step.StepName;
-                    switch (stepName)
+                    switch (step.StepName)
                     {
                         case "Electrocardiogram":
                             foreach (SubToolValues subtool in step.StepValues)
