@@ -74,7 +74,7 @@ namespace Technique.ElectrodermalActivity
                 {
                     idx = i * (int)ResultsOffset.TotalResults;
 
-                    time = (float)gs.FirmwareResults[idx + (int)ResultsOffset.Time] / (float)1000000.0;
+                    time = gs.FirmwareResults[idx + (int)ResultsOffset.Time] / (float)1000000.0;
                     magnitude = gs.FirmwareResults[idx + (int)ResultsOffset.Magnitude];
 
                     realData = gs.FirmwareResults[idx + (int)ResultsOffset.Real];
