@@ -38,7 +38,7 @@ namespace Technique.LinearSweepVoltammetry
             //number of total runs
             uint num_runs = (uint)((options.FinalPotentialmV - options.InitialPotentialmV) / options.StepPotentialmV) * (uint)options.CycleCount;
             //property to define the current Unit (auto-scaling)
-            float adc_data_deobfuscated = 0; //Extracts the sample time from measurement
+            float adc_time_data_packed = 0; //Extracts the sample time from measurement
             float adc_current_data_packed = 0; //Extracts the current from measurement
             float adc_stimulus_data_packed = 0; //Extracts the voltage from measurement
             string currentUnit = "nA";
@@ -48,7 +48,7 @@ namespace Technique.LinearSweepVoltammetry
             string timeLabel = "ms";
             float timeFactor = 1f;
             float time_capture_start = 0f;
-            float sampleTime = 0f;
+            float samplePeriod = 0f;
             double totalTime = (options.FinalPotentialmV - options.InitialPotentialmV) / options.ScanRatemVs * 1e3f;
             List<string> values_names = new List<string>();
 
@@ -105,13 +105,13 @@ namespace Technique.LinearSweepVoltammetry
                     int ilsv = i * structsize;
                     adc_current_data_packed = gs.FirmwareResults[ilsv + (int)ResultsOffset.Current] / currentFactor;
                     adc_stimulus_data_packed = gs.FirmwareResults[ilsv + (int)ResultsOffset.Stimulus] / stimulusFactor;
-                    adc_data_deobfuscated = gs.FirmwareResults[ilsv + (int)ResultsOffset.SampleTime] / timeFactor;
-                    sampleTime = gs.FirmwareResults[ilsv + (int)ResultsOffset.SamplePeriod];
+                    adc_time_data_packed = gs.FirmwareResults[ilsv + (int)ResultsOffset.SampleTime] / timeFactor;
+                    samplePeriod = gs.FirmwareResults[ilsv + (int)ResultsOffset.SamplePeriod];
 
                     switch (gs.GraphID)
                     {
                         case "LSV Response":
-                            gd.PlotValues[0][i] = adc_data_deobfuscated;
+                            gd.PlotValues[0][i] = adc_time_data_packed;
                             gd.PlotValues[1][i] = adc_current_data_packed;
                             gd.PlotValues[2][i] = adc_stimulus_data_packed;
                             break;
@@ -131,7 +131,7 @@ namespace Technique.LinearSweepVoltammetry
                 gd.UpdateInfoPanelItem("Results", data_sent);
                 gd.UpdateInfoPanelItem("Scan Time", totalTime.ToString("0.00") + " " + timeLabel);
                 // calculate sample period in milliseconds
-                time_capture_start = sampleTime; // in ms
+                time_capture_start = samplePeriod; // in ms
                 gd.UpdateInfoPanelItem("Sample Period", time_capture_start.ToString("0.00") + " ms");
             }
         }
