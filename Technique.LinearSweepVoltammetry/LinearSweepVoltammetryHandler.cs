@@ -47,7 +47,6 @@ namespace Technique.LinearSweepVoltammetry
             string stimulusUnit = "mV";
             string timeLabel = "ms";
             float timeFactor = 1f;
-            float time_capture_start = 0f;
             float samplePeriod = 0f;
             double totalTime = (options.FinalPotentialmV - options.InitialPotentialmV) / options.ScanRatemVs * 1e3f;
             List<string> values_names = new List<string>();
@@ -131,8 +130,7 @@ namespace Technique.LinearSweepVoltammetry
                 gd.UpdateInfoPanelItem("Results", data_sent);
                 gd.UpdateInfoPanelItem("Scan Time", totalTime.ToString("0.00") + " " + timeLabel);
                 // calculate sample period in milliseconds
-                time_capture_start = samplePeriod; // in ms
-                gd.UpdateInfoPanelItem("Sample Period", time_capture_start.ToString("0.00") + " ms");
+                gd.UpdateInfoPanelItem("Sample Period", samplePeriod.ToString("0.00") + " ms");
             }
         }
 
