@@ -42,7 +42,7 @@ namespace Technique.LinearSweepVoltammetry
             float adc_current_data_packed = 0; //Extracts the current from measurement
             float adc_stimulus_data_packed = 0; //Extracts the voltage from measurement
             string currentUnit = "nA";
-            float currentFactor = 1;//new -> set the unit and its corresponding factor
+            float currentFactor = 1;// set the unit and its corresponding factor
             float stimulusFactor = 1000;
             string stimulusUnit = "mV";
             string timeLabel = "ms";
@@ -129,7 +129,7 @@ namespace Technique.LinearSweepVoltammetry
                 }
                 gd.UpdateInfoPanelItem("Results", data_sent);
                 gd.UpdateInfoPanelItem("Scan Time", totalTime.ToString("0.00") + " " + timeLabel);
-                // calculate sample period in milliseconds
+                // sample period in milliseconds
                 gd.UpdateInfoPanelItem("Sample Period", samplePeriod.ToString("0.00") + " ms");
             }
         }
