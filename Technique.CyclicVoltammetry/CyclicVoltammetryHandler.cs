@@ -124,7 +124,7 @@ namespace Technique.CyclicVoltammetry
             }
             else
             {
-                minValueItems = (int)4 + 1;
+                minValueItems = (int)ResultsOffset.SamplePeriod + 1;
                 numValues = gs.FirmwareResults.Count / minValueItems;
 
                 switch (gs.GraphID)
@@ -152,10 +152,10 @@ namespace Technique.CyclicVoltammetry
                     for (int i = 0; i < numValues; i++) // Process new update of data from the firmware
                     {
                         resultsPtr = i * minValueItems;
-                        sampleTimeValue = gs.FirmwareResults[resultsPtr + 1] / multiplierE;
-                        resultValue = gs.FirmwareResults[resultsPtr + 0] / multiplierI;
-                        resultValueCode = gs.FirmwareResults[resultsPtr + 2] / timeMultiple;
-                        sampleTimeMult = gs.FirmwareResults[resultsPtr + 4];
+                        sampleTimeValue = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.Stimulus] / multiplierE;
+                        resultValue = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.Current] / multiplierI;
+                        resultValueCode = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.SampleTime] / timeMultiple;
+                        sampleTimeMult = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.SamplePeriod];
                         switch (gs.GraphID)
                         {
                             case "CV Response":
