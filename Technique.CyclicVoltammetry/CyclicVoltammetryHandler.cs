@@ -47,24 +47,24 @@ namespace Technique.CyclicVoltammetry
 
             uint numTotalResults = (uint)((measOpts.FinalPotentialmV - measOpts.InitialPotentialmV) / measOpts.StepPotentialmV) * (uint)measOpts.CycleCount;
 
-            float resultValueCode = 0;
+            float timeValue = 0;
             float resultValue = 0;
             float sampleTime = 0;                                   // Initialise value in milliseconds
 
             string unitsI = "nA";
             float multiplierI;
 
-            string unitsE = "ms";
+            string unitsT = "ms";
             float multiplierE = 1000;
 
             float timeMultiple = 1;
-            float sampleTimeValue = 0;
-            float sampleTimeMult = 0;
+            float stimulusValue = 0;
+            float samplePeriod = 0;
             double scanTimems = ((measOpts.FinalPotentialmV - measOpts.InitialPotentialmV) / measOpts.ScanRatemVs) * 1000;
             List<string> lstValueName = new List<string>();
             if (scanTimems > 1000)
             {
-                unitsE = "s";
+                unitsT = "s";
                 timeMultiple = 1000;
                 scanTimems /= timeMultiple;
             }
@@ -105,11 +105,11 @@ namespace Technique.CyclicVoltammetry
                     for (int i = 0; i < numValues; i++)
                     {
                         resultsPtr = i * minValueItems;
-                        sampleTimeValue = gs.FirmwareResults[resultsPtr + 1] / multiplierE;
+                        stimulusValue = gs.FirmwareResults[resultsPtr + 1] / multiplierE;
                         resultValue = gs.FirmwareResults[resultsPtr + 0] / multiplierI;
 
                         gd.PlotValues[1][i] = resultValue;
-                        gd.PlotValues[0][i] = sampleTimeValue;
+                        gd.PlotValues[0][i] = stimulusValue;
                     }
 
                     // Update Num Results (1)
@@ -118,7 +118,7 @@ namespace Technique.CyclicVoltammetry
                     // Update Num Results (2)
                     numTotalResults = numTotalResults * 2 + 1;        //×2 for VOUT change being recorded before.
                     gd.UpdateInfoPanelItem("Results", gd.NumTotalResults.ToString() + " / " + numTotalResults.ToString());
-                    gd.UpdateInfoPanelItem("Scan Time", scanTimems.ToString("0.00") + " " + unitsE);
+                    gd.UpdateInfoPanelItem("Scan Time", scanTimems.ToString("0.00") + " " + unitsT);
                     return;
                 }
             }
@@ -130,7 +130,7 @@ namespace Technique.CyclicVoltammetry
                 switch (gs.GraphID)
                 {
                     case "CV Response":
-                        lstValueName.Add(string.Format("Time ({0})", unitsE));
+                        lstValueName.Add(string.Format("Time ({0})", unitsT));
                         lstValueName.Add(string.Format("Current ({0})", unitsI));
                         lstValueName.Add(string.Format("Stimulus ({0})", "mV"));
                         gd.WindowSize = scanTimems;
@@ -152,20 +152,20 @@ namespace Technique.CyclicVoltammetry
                     for (int i = 0; i < numValues; i++) // Process new update of data from the firmware
                     {
                         resultsPtr = i * minValueItems;
-                        sampleTimeValue = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.Stimulus] / multiplierE;
+                        stimulusValue = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.Stimulus] / multiplierE;
                         resultValue = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.Current] / multiplierI;
-                        resultValueCode = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.SampleTime] / timeMultiple;
-                        sampleTimeMult = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.SamplePeriod];
+                        timeValue = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.SampleTime] / timeMultiple;
+                        samplePeriod = gs.FirmwareResults[resultsPtr + (int)ResultsOffset.SamplePeriod];
                         switch (gs.GraphID)
                         {
                             case "CV Response":
-                                gd.PlotValues[0][i] = resultValueCode;
+                                gd.PlotValues[0][i] = timeValue;
                                 gd.PlotValues[1][i] = resultValue;
-                                gd.PlotValues[2][i] = sampleTimeValue;
+                                gd.PlotValues[2][i] = stimulusValue;
                                 break;
 
                             case "Current vs Voltage":
-                                gd.PlotValues[0][i] = sampleTimeValue;
+                                gd.PlotValues[0][i] = stimulusValue;
                                 gd.PlotValues[1][i] = resultValue;
                                 break;
                         }
@@ -183,10 +183,10 @@ namespace Technique.CyclicVoltammetry
                     gd.UpdateInfoPanelItem("Results", resultsInfo);
 
                     // Update Scan Time
-                    gd.UpdateInfoPanelItem("Scan Time", scanTimems.ToString("0.00") + " " + unitsE);
+                    gd.UpdateInfoPanelItem("Scan Time", scanTimems.ToString("0.00") + " " + unitsT);
 
                     // Update Sample Period
-                    sampleTime = sampleTimeMult;
+                    sampleTime = samplePeriod;
                     gd.UpdateInfoPanelItem("Sample Period", sampleTime.ToString("0.00") + " " + "ms");
                 }
             }
