@@ -49,7 +49,6 @@ namespace Technique.CyclicVoltammetry
 
             float timeValue = 0;
             float resultValue = 0;
-            float sampleTime = 0;                                   // Initialise value in milliseconds
 
             string unitsI = "nA";
             float multiplierI;
@@ -186,8 +185,7 @@ namespace Technique.CyclicVoltammetry
                     gd.UpdateInfoPanelItem("Scan Time", scanTimems.ToString("0.00") + " " + unitsT);
 
                     // Update Sample Period
-                    sampleTime = samplePeriod;
-                    gd.UpdateInfoPanelItem("Sample Period", sampleTime.ToString("0.00") + " " + "ms");
+                    gd.UpdateInfoPanelItem("Sample Period", samplePeriod.ToString("0.00") + " " + "ms");
                 }
             }
         }
