@@ -25,7 +25,7 @@ namespace Technique.CyclicVoltammetry
         /// </summary>
         public CyclicVoltammetryHandler() : base()
         {
-            this.variant = (TechniqueVariant)(int)Properties.Settings.Default.TechniqueVariant;
+            this.variant = (TechniqueVariant)Properties.Settings.Default.TechniqueVariant;
         }
 
         /// <summary>
