@@ -19,7 +19,7 @@ namespace Technique.SquareWaveVoltammetry
 
         public override void GetGraphData(GraphPlotSettings gs, out GraphPlotData gd)
         {
-            int resultBytes = 2;
+            int valuesPerResult = 2;
             gd = new GraphPlotData();
             gd.NumTotalResults = gs.NumTotalResults;
 
@@ -27,21 +27,21 @@ namespace Technique.SquareWaveVoltammetry
 
             if (variant == TechniqueVariant.MeasureWare)
             {
-                resultBytes = 2;
-                int pauseResults = gs.FirmwareResults.Count / resultBytes;
+                valuesPerResult = 2;
+                int numResults = gs.FirmwareResults.Count / valuesPerResult;
                 int resultsIndex;
 
                 gd.WindowSize = mo.RampPeak - mo.RampStart + mo.SquareWaveAmp;
                 gd.MinimumX = mo.RampStart;
 
-                gd.CreateValueItems(new string[] { " Voltage (V)", " Current (uA)" }, pauseResults);
+                gd.CreateValueItems(new string[] { " Voltage (V)", " Current (uA)" }, numResults);
                 gd.CreateInfoPanelItems(new string[] { "Results", "Scan Time" });
 
-                if (pauseResults > 0)
+                if (numResults > 0)
                 {
-                    for (int i = 0; i < pauseResults; i++)
+                    for (int i = 0; i < numResults; i++)
                     {
-                        resultsIndex = i * resultBytes;
+                        resultsIndex = i * valuesPerResult;
 
                         float yAxis = gs.FirmwareResults[resultsIndex + 1];
                         float xAxis = gs.FirmwareResults[resultsIndex + 0];
@@ -51,7 +51,7 @@ namespace Technique.SquareWaveVoltammetry
 
                     }
 
-                    gd.NumTotalResults = gd.NumTotalResults + pauseResults;
+                    gd.NumTotalResults = gd.NumTotalResults + numResults;
 
                     float FinalPoint = ((mo.RampPeak - mo.RampStart) / mo.RampStep) * 2f + 1;
                     double TotalTime = (FinalPoint - 1) / 2 / mo.SquareWaveFreq;
@@ -62,8 +62,8 @@ namespace Technique.SquareWaveVoltammetry
             }
             else
             {
-                resultBytes = 5;
-                int pauseResults = gs.FirmwareResults.Count / resultBytes;
+                valuesPerResult = 5;
+                int numResults = gs.FirmwareResults.Count / valuesPerResult;
                 float AdcCode = 0;
                 float Current = 0;
                 float RcalVoltage = 0;
@@ -121,13 +121,13 @@ namespace Technique.SquareWaveVoltammetry
                         break;
                 }
                 gd.CreateInfoPanelItems(new string[] { "Acquired Samples", "Current (μA)", "Time (s)" });
-                gd.CreateValueItems(valueItems.ToArray(), pauseResults);
+                gd.CreateValueItems(valueItems.ToArray(), numResults);
 
-                if (pauseResults > 0)
+                if (numResults > 0)
                 {
-                    for (int i = 0; i < pauseResults; i++)
+                    for (int i = 0; i < numResults; i++)
                     {
-                        var resultsIndex = i * resultBytes;
+                        var resultsIndex = i * valuesPerResult;
 
                         AdcCode = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.Current] / CurrentUnitsMultiplier;
                         RcalVoltage = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.SampleTime];
@@ -156,7 +156,7 @@ namespace Technique.SquareWaveVoltammetry
 
                     }
 
-                    gd.NumTotalResults = gd.NumTotalResults + pauseResults;
+                    gd.NumTotalResults = gd.NumTotalResults + numResults;
                     gd.UpdateInfoPanelItem("Acquired Samples", gd.NumTotalResults.ToString());
                 }
             }
