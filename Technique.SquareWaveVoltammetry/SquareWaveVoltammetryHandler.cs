@@ -43,11 +43,11 @@ namespace Technique.SquareWaveVoltammetry
                     {
                         resultsIndex = i * valuesPerResult;
 
-                        float yAxis = gs.FirmwareResults[resultsIndex + 1];
-                        float xAxis = gs.FirmwareResults[resultsIndex + 0];
+                        float voltage = gs.FirmwareResults[resultsIndex + 1];
+                        float current = gs.FirmwareResults[resultsIndex + 0];
 
-                        gd.PlotValues[1][i] = xAxis;
-                        gd.PlotValues[0][i] = yAxis;
+                        gd.PlotValues[1][i] = current;
+                        gd.PlotValues[0][i] = voltage;
 
                     }
 
@@ -64,9 +64,9 @@ namespace Technique.SquareWaveVoltammetry
             {
                 valuesPerResult = 5;
                 int numResults = gs.FirmwareResults.Count / valuesPerResult;
-                float AdcCode = 0;
-                float Current = 0;
-                float RcalVoltage = 0;
+                float CurrentValue = 0;
+                float StimulusValue = 0;
+                float SampleTimeValue = 0;
                 string CurrentUnits = "nA";
                 string StimulusUnits = "mV";
                 float CurrentUnitsMultiplier = 1;
@@ -129,25 +129,25 @@ namespace Technique.SquareWaveVoltammetry
                     {
                         var resultsIndex = i * valuesPerResult;
 
-                        AdcCode = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.Current] / CurrentUnitsMultiplier;
-                        RcalVoltage = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.SampleTime];
-                        Current = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.Stimulus];
+                        CurrentValue = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.Current] / CurrentUnitsMultiplier;
+                        SampleTimeValue = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.SampleTime];
+                        StimulusValue = gs.FirmwareResults[resultsIndex + (int)ResultsOffset.Stimulus];
 
                         switch (gs.GraphID)
                         {
                             case "SWV Response":
-                                gd.PlotValues[0][i] = RcalVoltage;
-                                gd.PlotValues[1][i] = AdcCode;
+                                gd.PlotValues[0][i] = SampleTimeValue;
+                                gd.PlotValues[1][i] = CurrentValue;
                                 break;
 
                             case "Current vs Voltage":
-                                gd.PlotValues[0][i] = Current;
-                                gd.PlotValues[1][i] = AdcCode;
+                                gd.PlotValues[0][i] = StimulusValue;
+                                gd.PlotValues[1][i] = CurrentValue;
                                 break;
 
                             case "Current vs Index":
                                 gd.PlotValues[0][i] = gd.NumTotalResults + i;
-                                gd.PlotValues[1][i] = AdcCode;
+                                gd.PlotValues[1][i] = CurrentValue;
                                 break;
                         }
 
