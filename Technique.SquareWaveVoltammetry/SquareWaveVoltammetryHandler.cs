@@ -178,9 +178,7 @@ namespace Technique.SquareWaveVoltammetry
                         {
                             if (variant == TechniqueVariant.MeasureWare)
                             {
-                                var name = sub.SubToolName;
-
-                                switch (name)
+                                switch (sub.SubToolName)
                                 {
                                     case "Channel":
                                         measureOptions.Channel = int.Parse(sub.SubToolValue);
@@ -266,9 +264,7 @@ namespace Technique.SquareWaveVoltammetry
                             }
                             else
                             {
-                                var name = sub.SubToolName;
-
-                                switch (name)
+                                switch (sub.SubToolName)
                                 {
                                     case "RLoad":
                                         measureOptions.LpTiaRl = uint.Parse(sub.SubToolValue);
