@@ -72,14 +72,14 @@ namespace Technique.SquareWaveVoltammetry
                 float CurrentUnitsMultiplier = 1;
                 string TimeUnits = "ms";
                 float TimeUnitsMultiplier = 1;
-                double TimePerPoint = System.Math.Abs(mo.RampPeak - mo.RampStart) / mo.RampStep / mo.SquareWaveFreq * 2F * 1000;
+                double ScanTime = System.Math.Abs(mo.RampPeak - mo.RampStart) / mo.RampStep / mo.SquareWaveFreq * 2F * 1000;
                 List<string> valueItems = new List<string>();
 
-                if (TimePerPoint > 1000)
+                if (ScanTime > 1000)
                 {
                     TimeUnits = "s";
                     TimeUnitsMultiplier = 1000;
-                    TimePerPoint /= TimeUnitsMultiplier;
+                    ScanTime /= TimeUnitsMultiplier;
                 }
 
                 if (mo.MaxCurrentmA >= 1)
@@ -102,7 +102,7 @@ namespace Technique.SquareWaveVoltammetry
                     case "SWV Response":
                         valueItems.Add(string.Format("Time ({0})", TimeUnits));
                         valueItems.Add(string.Format("Current ({0})", CurrentUnits));
-                        gd.WindowSize = TimePerPoint;
+                        gd.WindowSize = ScanTime;
                         gd.MinimumX = 0;
                         break;
 
