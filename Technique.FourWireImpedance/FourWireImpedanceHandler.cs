@@ -201,42 +201,42 @@ namespace Technique.FourWireImpedance
             var sbio_opts = new FourWireImpedanceMeasurementOptions();
             if (sequenceSpec != null)
             {
-                foreach (SequenceStep step2 in sequenceSpec.SequenceSteps)
+                foreach (SequenceStep step in sequenceSpec.SequenceSteps)
                 {
-                    if (step2.StepName == "Four Wire Impedance")
+                    if (step.StepName == "Four Wire Impedance")
                     {
-                        foreach (SubToolValues val2 in step2.StepValues)
+                        foreach (SubToolValues subtool in step.StepValues)
                         {
-                            switch (val2.SubToolName)
+                            switch (subtool.SubToolName)
                             {
                                 case "Sample Rate":
-                                    sbio_opts.BiaODR = float.Parse(val2.SubToolValue);
+                                    sbio_opts.BiaODR = float.Parse(subtool.SubToolValue);
                                     break;
                                 case "Internal RTIA Selection":
-                                    sbio_opts.HstiaRtiaSel = uint.Parse(val2.SubToolValue);
+                                    sbio_opts.HstiaRtiaSel = uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Transimpedance Amplifier Capacitance":
-                                    sbio_opts.CtiaSel = uint.Parse(val2.SubToolValue);
+                                    sbio_opts.CtiaSel = uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Calibration Resistor":
-                                    sbio_opts.RcalVal = (float)uint.Parse(val2.SubToolValue);
+                                    sbio_opts.RcalVal = (float)uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Start Frequency":
-                                    sbio_opts.SweepStart = float.Parse(val2.SubToolUIValue);
-                                    sbio_opts.SinFreq = float.Parse(val2.SubToolUIValue);
+                                    sbio_opts.SweepStart = float.Parse(subtool.SubToolUIValue);
+                                    sbio_opts.SinFreq = float.Parse(subtool.SubToolUIValue);
                                     break;
                                 case "Stop Frequency":
-                                    sbio_opts.SweepStop = float.Parse(val2.SubToolUIValue);
+                                    sbio_opts.SweepStop = float.Parse(subtool.SubToolUIValue);
                                     break;
                                 case "Points":
-                                    sbio_opts.NumOfData = (int)double.Parse(val2.SubToolUIValue);
+                                    sbio_opts.NumOfData = (int)double.Parse(subtool.SubToolUIValue);
                                     if (sbio_opts.NumOfData == 0)
                                     {
                                         sbio_opts.NumOfData++;
                                     }
                                     break;
                                 case "Logarithmic":
-                                    if (val2.SubToolValue == "1")
+                                    if (subtool.SubToolValue == "1")
                                     {
                                         sbio_opts.SweepLog = 1;
                                         if (sbio_opts.NumOfData > 0)
@@ -254,15 +254,15 @@ namespace Technique.FourWireImpedance
                                     }
                                     break;
                                 case "Power Mode":
-                                    sbio_opts.PwrMod = uint.Parse(val2.SubToolValue);
+                                    sbio_opts.PwrMod = uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Filter Level":
-                                    sbio_opts.ADCSinc2Osr = uint.Parse(val2.SubToolValue) & 0xff;
-                                    sbio_opts.ADCSinc3Osr = (uint.Parse(val2.SubToolValue) >> 8) & 0xff;
-                                    sbio_opts.DftSrc = (uint.Parse(val2.SubToolValue) >> 16) & 0xff;
+                                    sbio_opts.ADCSinc2Osr = uint.Parse(subtool.SubToolValue) & 0xff;
+                                    sbio_opts.ADCSinc3Osr = (uint.Parse(subtool.SubToolValue) >> 8) & 0xff;
+                                    sbio_opts.DftSrc = (uint.Parse(subtool.SubToolValue) >> 16) & 0xff;
                                     break;
                                 case "Hanning Window":
-                                    if (val2.SubToolValue == "1")
+                                    if (subtool.SubToolValue == "1")
                                     {
                                         sbio_opts.HanWinEn = 1;
                                     }
@@ -272,14 +272,14 @@ namespace Technique.FourWireImpedance
                                     }
                                     break;
                                 case "DFT Number":
-                                    sbio_opts.DftNum = uint.Parse(val2.SubToolValue);
+                                    sbio_opts.DftNum = uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Amplitude":
                                     sbio_opts.BiasVolt = -0;
-                                    sbio_opts.DacVoltPP = float.Parse(val2.SubToolUIValue);
+                                    sbio_opts.DacVoltPP = float.Parse(subtool.SubToolUIValue);
                                     break;
                                 case "Enable":
-                                    if (val2.SubToolValue == "1")
+                                    if (subtool.SubToolValue == "1")
                                     {
                                         sbio_opts.SweepEn = 1;
                                     }
@@ -289,17 +289,17 @@ namespace Technique.FourWireImpedance
                                     }
                                     break;
                                 case "PGA Gain Select":
-                                    sbio_opts.ADCPgaGain = uint.Parse(val2.SubToolValue);
+                                    sbio_opts.ADCPgaGain = uint.Parse(subtool.SubToolValue);
                                     break;                                
                                 default:
                                     {
                                         Feedback fb = new Feedback();
                                         fb.FeedbackType = FeedBackType.FeedbackError;
                                         fb.FeedbackMessage = "I don't understand "
-                                            + "\"" + val2.SubToolName + "\" in "
-                                            + "\"" + step2.StepName + "\""
-                                            + " with value (" + val2.SubToolValue + ")"
-                                            + "(" + val2.SubToolUIValue + ").";
+                                            + "\"" + subtool.SubToolName + "\" in "
+                                            + "\"" + step.StepName + "\""
+                                            + " with value (" + subtool.SubToolValue + ")"
+                                            + "(" + subtool.SubToolUIValue + ").";
                                         FeedbackOfActions = fb;
                                     }
                                     break;
