@@ -129,8 +129,8 @@ namespace Technique.FourWireImpedance
 
             if (numValues > 0)
             {
-                float re = 0;
-                float im = 0;
+                float magnitude = 0;
+                float phase = 0;
                 float freq_hz = 0;
                 float time_s = 0;
 
@@ -138,8 +138,8 @@ namespace Technique.FourWireImpedance
                 {
                     int offset = i * numItemsInPacket;
                     float Zpoint;
-                    re = gs.FirmwareResults[offset + (int)ResultsOffset.Magnitude];
-                    im = gs.FirmwareResults[offset + (int)ResultsOffset.Phase];
+                    magnitude = gs.FirmwareResults[offset + (int)ResultsOffset.Magnitude];
+                    phase = gs.FirmwareResults[offset + (int)ResultsOffset.Phase];
                     freq_hz = gs.FirmwareResults[offset + (int)ResultsOffset.Frequency];
                     time_s = gs.FirmwareResults[offset + (int)ResultsOffset.Time];
 
@@ -156,17 +156,17 @@ namespace Technique.FourWireImpedance
                     {
                         case "Z (Mag+Phase)":
                             {
-                                gd.UpdateValueItem(new float[] { Zpoint, re, im }, i);
+                                gd.UpdateValueItem(new float[] { Zpoint, magnitude, phase }, i);
                                 break;
                             }
                         case "Z (Mag)":
                             {
-                                gd.UpdateValueItem(new float[] { Zpoint, re }, i);
+                                gd.UpdateValueItem(new float[] { Zpoint, magnitude }, i);
                                 break;
                             }
                         case "Z (Phase)":
                             {
-                                gd.UpdateValueItem(new float[] { Zpoint, im }, i);
+                                gd.UpdateValueItem(new float[] { Zpoint, phase }, i);
                                 break;
                             }
                         default:
@@ -185,8 +185,8 @@ namespace Technique.FourWireImpedance
                 {
                     gd.UpdateInfoPanelItem("Acquired Samples", string.Format("{0} / {1}", gd.NumTotalResults.ToString(), opts.NumOfData.ToString()));
                 }
-                gd.UpdateInfoPanelItem("Magnitude (Ω)", re.ToString("0.000"));
-                gd.UpdateInfoPanelItem("Phase", im.ToString("0.000"));
+                gd.UpdateInfoPanelItem("Magnitude (Ω)", magnitude.ToString("0.000"));
+                gd.UpdateInfoPanelItem("Phase", phase.ToString("0.000"));
                 gd.UpdateInfoPanelItem("Frequency (Hz)", freq_hz.ToString("0"));
             }
         }
