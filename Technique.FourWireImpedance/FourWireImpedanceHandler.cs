@@ -219,7 +219,7 @@ namespace Technique.FourWireImpedance
                                     sbio_opts.CtiaSel = uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Calibration Resistor":
-                                    sbio_opts.RcalVal = (float)uint.Parse(subtool.SubToolValue);
+                                    sbio_opts.RcalVal = uint.Parse(subtool.SubToolValue);
                                     break;
                                 case "Start Frequency":
                                     sbio_opts.SweepStart = float.Parse(subtool.SubToolUIValue);
