@@ -83,7 +83,7 @@ namespace Technique.FourWireImpedance
             {
                 double timebase = 1;
 
-                if (gs.FirmwareResults.Count >= 6)
+                if (gs.FirmwareResults.Count >= numItemsInPacket)
                 {
                     timebase = gs.FirmwareResults[(int)ResultsOffset.SamplePeriod];
                 }
