@@ -93,13 +93,13 @@ namespace Technique.ThreeWireImpedance
         {
             //populate the gd based on the contents of gs;
             int s, i;
-            string txt;
+            string samplesText;
 
-            // m, g and fr are not reset inside the loop, so after it they hold the last sample's
+            // These are not reset inside the loop, so after it they hold the last sample's
             // magnitude, phase and frequency, which the info panel displays.
-            double m = 0, g = 0;
+            double magnitude = 0, phase = 0;
             double real = 0, imag = 0;
-            double fr = 0;
+            double frequency = 0;
 
             double timestamp = 0;//earliest timestamp
 
@@ -242,9 +242,9 @@ namespace Technique.ThreeWireImpedance
                     // Start index of sample i's record; for example sample 2 begins at 12, so its
                     // phase is at 13 and its time at 15.
                     s = i * resOffLen;
-                    m = gs.FirmwareResults[s + (int)ResultsOffset.Magnitude];
-                    g = gs.FirmwareResults[s + (int)ResultsOffset.Phase];
-                    fr = gs.FirmwareResults[s + (int)ResultsOffset.Frequency];
+                    magnitude = gs.FirmwareResults[s + (int)ResultsOffset.Magnitude];
+                    phase = gs.FirmwareResults[s + (int)ResultsOffset.Phase];
+                    frequency = gs.FirmwareResults[s + (int)ResultsOffset.Frequency];
                     timestamp = gs.FirmwareResults[s + (int)ResultsOffset.Time];
 
                     switch (gs.GraphID)
@@ -254,7 +254,7 @@ namespace Technique.ThreeWireImpedance
                             // timestamp scaled to the axis unit otherwise.
                             if (options.SweepEn != 0)
                             {
-                                gd.PlotValues[0][i] = fr;
+                                gd.PlotValues[0][i] = frequency;
                             }
                             else
                             {
@@ -266,7 +266,7 @@ namespace Technique.ThreeWireImpedance
                         case "Impedance (Mag)":
                             if (options.SweepEn != 0)
                             {
-                                gd.PlotValues[0][i] = fr;
+                                gd.PlotValues[0][i] = frequency;
                             }
                             else
                             {
@@ -277,7 +277,7 @@ namespace Technique.ThreeWireImpedance
                         case "Impedance (Phase)":
                             if (options.SweepEn != 0)
                             {
-                                gd.PlotValues[0][i] = fr;
+                                gd.PlotValues[0][i] = frequency;
                             }
                             else
                             {
@@ -323,17 +323,17 @@ namespace Technique.ThreeWireImpedance
                 gd.NumTotalResults += size;
 
                 //let's populate the required information in InfoPanelItems               
-                txt = gd.NumTotalResults.ToString();
+                samplesText = gd.NumTotalResults.ToString();
                 // The target count is omitted for continuous sampling (-1).
                 if (options.NumOfData != -1)
                 {
-                    txt += string.Format(" / {0}", options.NumOfData.ToString());
+                    samplesText += string.Format(" / {0}", options.NumOfData.ToString());
                 }
-                gd.UpdateInfoPanelItem("Acquired Samples", txt);
+                gd.UpdateInfoPanelItem("Acquired Samples", samplesText);
                 // Values come from the last sample in the batch, not an average.
-                gd.UpdateInfoPanelItem("Magnitude (Ω)", m.ToString("0.000"));
-                gd.UpdateInfoPanelItem("Phase", g.ToString("0.000"));
-                gd.UpdateInfoPanelItem("Frequency (Hz)", fr.ToString("0"));
+                gd.UpdateInfoPanelItem("Magnitude (Ω)", magnitude.ToString("0.000"));
+                gd.UpdateInfoPanelItem("Phase", phase.ToString("0.000"));
+                gd.UpdateInfoPanelItem("Frequency (Hz)", frequency.ToString("0"));
             }
         }
 
