@@ -479,9 +479,9 @@ namespace Technique.ThreeWireImpedance
                                         impedanceOptions.HstiaRtiaSel = uint.Parse(subtool.SubToolValue);
                                         break;
                                     case "Calibration Resistor":
-                                        // The double cast drops the fraction: "10000.7" gives
+                                        // The cast to uint drops the fraction: "10000.7" gives
                                         // 10000.
-                                        impedanceOptions.RcalVal = (float)(uint)float.Parse(subtool.SubToolValue);
+                                        impedanceOptions.RcalVal = (uint)float.Parse(subtool.SubToolValue);
                                         break;
                                     case "Filter Level":
                                         // One integer packs three byte fields in bits 0-7, 8-15
@@ -509,18 +509,18 @@ namespace Technique.ThreeWireImpedance
                                         break;
                                     case "Reference Electrode":
                                         // Only the low 16 bits of the parsed value are kept.
-                                        impedanceOptions.PswitchSel = (uint)(uint.Parse(subtool.SubToolValue) & 0xFFFF);
+                                        impedanceOptions.PswitchSel = uint.Parse(subtool.SubToolValue) & 0xFFFF;
                                         break;
                                     case "Counter Electrode":
-                                        impedanceOptions.DswitchSel = (uint)(uint.Parse(subtool.SubToolValue) & 0xFFFF);
+                                        impedanceOptions.DswitchSel = uint.Parse(subtool.SubToolValue) & 0xFFFF;
                                         break;
                                     case "Sense Electrode":
                                         // The low 16 bits select NswitchSel and the high 16 bits
                                         // TswitchSel. Example: 0x00100010 gives 16 for both, which
                                         // also changes the excitation buffer gain, DAC gain and
                                         // DAC update rate from their defaults.
-                                        impedanceOptions.NswitchSel = (uint)(uint.Parse(subtool.SubToolValue) & 0xFFFF);
-                                        impedanceOptions.TswitchSel = (uint)((uint.Parse(subtool.SubToolValue) >> 16) & 0xFFFF);
+                                        impedanceOptions.NswitchSel = uint.Parse(subtool.SubToolValue) & 0xFFFF;
+                                        impedanceOptions.TswitchSel = (uint.Parse(subtool.SubToolValue) >> 16) & 0xFFFF;
                                         if (impedanceOptions.NswitchSel == 16 && impedanceOptions.TswitchSel == 16)
                                         {
                                             impedanceOptions.ExcitBufGain = 1;
