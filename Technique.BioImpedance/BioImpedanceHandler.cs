@@ -29,8 +29,8 @@ namespace Technique.BioImpedance
                     int xIndex = i * numValues;
                     float x, y;
 
-                    x = (float)(gs.FirmwareResults[xIndex]);
-                    y = (float)(gs.FirmwareResults[xIndex + 1]);
+                    x = gs.FirmwareResults[xIndex];
+                    y = gs.FirmwareResults[xIndex + 1];
                     gd.UpdateValueItem(new float[] { x, y }, i);
 
                     gd.UpdateInfoPanelItem("Current (μA)", (gs.FirmwareResults[i * 2 + 1]).ToString("0.000"));
