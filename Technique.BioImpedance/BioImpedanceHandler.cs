@@ -49,14 +49,12 @@ namespace Technique.BioImpedance
             {
                 foreach (SequenceStep step in sequenceSpec.SequenceSteps)
                 {
-                    string stepName = step.StepName;
-                    switch (stepName)
+                    switch (step.StepName)
                     {
                         case "Bio Impedance":
                             foreach (SubToolValues subTool in step.StepValues)
                             {
-                                string subToolName = subTool.SubToolName;
-                                switch (subToolName)
+                                switch (subTool.SubToolName)
                                 {
                                     case "PlaceHolderValue1":
                                         options.PlaceHolderValue1 = float.Parse(subTool.SubToolUIValue);
