@@ -33,8 +33,8 @@ namespace Technique.BioImpedance
                     y = gs.FirmwareResults[xIndex + 1];
                     gd.UpdateValueItem(new float[] { x, y }, i);
 
-                    gd.UpdateInfoPanelItem("Current (μA)", (gs.FirmwareResults[i * 2 + 1]).ToString("0.000"));
-                    gd.UpdateInfoPanelItem("Time (s)", gs.FirmwareResults[i * 2].ToString("0"));
+                    gd.UpdateInfoPanelItem("Current (μA)", (gs.FirmwareResults[i * numValues + 1]).ToString("0.000"));
+                    gd.UpdateInfoPanelItem("Time (s)", gs.FirmwareResults[i * numValues].ToString("0"));
                 }
                 gd.NumTotalResults += newResults;
                 gd.UpdateInfoPanelItem("Acquired Samples", gd.NumTotalResults.ToString());
