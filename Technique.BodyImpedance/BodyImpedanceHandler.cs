@@ -182,17 +182,14 @@ namespace Technique.BodyImpedance
             {
                 foreach (SequenceStep step in sequenceSpec.SequenceSteps)
                 {
-                    string toolName = step.StepName;
-
-                    switch (toolName)
+                    switch (step.StepName)
                     {
                         case "Body Impedance":
                             {
                                 foreach (SubToolValues stepVals in step.StepValues)
                                 {
                                     {
-                                        string subToolName = stepVals.SubToolName;
-                                        switch (subToolName)
+                                        switch (stepVals.SubToolName)
                                         {
                                             case "Sample Rate":
                                                 options.BiaODR = float.Parse(stepVals.SubToolValue);
