@@ -76,7 +76,7 @@ namespace Technique.BodyImpedance
 
                 if (gs.FirmwareResults.Count >= 6)
                 {
-                    bia_sample_rate = gs.FirmwareResults[5];
+                    bia_sample_rate = gs.FirmwareResults[(int)ResultsOffset.SamplePeriod];
                 }
 
                 if (options.NumOfData == -1)
