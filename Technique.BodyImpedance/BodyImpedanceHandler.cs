@@ -72,11 +72,11 @@ namespace Technique.BodyImpedance
             }
             else
             {
-                double bia_sample_rate = 1;
+                double sample_period = 1;
 
                 if (gs.FirmwareResults.Count >= 6)
                 {
-                    bia_sample_rate = gs.FirmwareResults[(int)ResultsOffset.SamplePeriod];
+                    sample_period = gs.FirmwareResults[(int)ResultsOffset.SamplePeriod];
                 }
 
                 if (options.NumOfData == -1)
@@ -86,7 +86,7 @@ namespace Technique.BodyImpedance
                 }
                 else
                 {
-                    gd.WindowSize = (options.NumOfData * bia_sample_rate);
+                    gd.WindowSize = (options.NumOfData * sample_period);
                 }
 
                 string time_unit = "μs";
@@ -120,14 +120,14 @@ namespace Technique.BodyImpedance
             
             if (num_freq_points > 0)
             {
-                float magnitude = 0f, phase = 0, frequency = 0f, sample_period = 0f;
+                float magnitude = 0f, phase = 0, frequency = 0f, sample_time = 0f;
                 for (int xx = 0; xx < num_freq_points; xx++)
                 {
                     read_ofs = (xx * stride);
                     magnitude = gs.FirmwareResults[read_ofs + (int)ResultsOffset.Magnitude];
                     phase = gs.FirmwareResults[read_ofs + (int)ResultsOffset.Phase];
                     frequency = gs.FirmwareResults[read_ofs + (int)ResultsOffset.Frequency];
-                    sample_period = gs.FirmwareResults[read_ofs + (int)ResultsOffset.Time];
+                    sample_time = gs.FirmwareResults[read_ofs + (int)ResultsOffset.Time];
 
                     float x_value;
                     if (options.SweepEn != 0)
@@ -136,7 +136,7 @@ namespace Technique.BodyImpedance
                     }
                     else
                     {
-                        x_value = sample_period / time_divider;
+                        x_value = sample_time / time_divider;
                     }
 
                     switch (gs.GraphID)
