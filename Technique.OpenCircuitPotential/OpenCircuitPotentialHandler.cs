@@ -10,7 +10,7 @@ namespace Technique.OpenCircuitPotential
         public override void GetGraphData(GraphPlotSettings gs, out GraphPlotData gd)
         {
             int NumItemInRes = 3;
-            int dataNumberTemp = ((int)gs.FirmwareResults.Count) / NumItemInRes;
+            int dataNumberTemp = gs.FirmwareResults.Count / NumItemInRes;
             gd = new GraphPlotData();
             gd.NumTotalResults = gs.NumTotalResults;
             gd.WindowSize = 30;
