@@ -44,15 +44,13 @@ namespace Technique.OpenCircuitPotential
             {
                 foreach (SequenceSpec.SequenceStep sequenceStep in sequenceSpec.SequenceSteps)
                 {
-                    string stepname = sequenceStep.StepName;
-                    if (stepname == "Open Circuit Potential")
+                    if (sequenceStep.StepName == "Open Circuit Potential")
                     {
                         foreach (SequenceSpec.SubToolValues subtoolvalues in sequenceStep.StepValues)
                         {
                             //===========================================
                             // Acquire the values from SequenceSpec
-                            stepname = subtoolvalues.SubToolName;
-                            switch (stepname)
+                            switch (subtoolvalues.SubToolName)
                             {
                                 case "Channel":
                                     SSmeasurementOptions.Channel = Int32.Parse(subtoolvalues.SubToolValue);
