@@ -83,17 +83,17 @@ namespace SensorExpertGUI.ViewModel.Checkpoint
             // Until a modification records a newer name, a cancel restores the name the checkpoint
             // had at construction.
             OldCheckPointName = chpt.CheckpointName;
-            // CheckCancelRename is the execute action and CancelRename the can-execute check,
+            // CancelRename is the execute action and CanCancelRename the can-execute check,
             // which always allows.
-            CancelRenameCheckPoint = new BindingCommand(CheckCancelRename, CancelRename);
+            CancelRenameCheckPoint = new BindingCommand(CancelRename, CanCancelRename);
         }
 
-        private bool CancelRename(object arg)
+        private bool CanCancelRename(object arg)
         {
             return true;
         }
 
-        private void CheckCancelRename(object obj)
+        private void CancelRename(object obj)
         {
             CheckPointName = OldCheckPointName;
         }
