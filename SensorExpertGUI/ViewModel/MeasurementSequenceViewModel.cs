@@ -74,9 +74,9 @@ namespace SensorExpertGUI.ViewModel
                    
             // Each command pairs an action with its CanExecute predicate; the delete and select
             // predicates receive the bound tool as the command parameter.
-            UndoDeleteCommand = new BindingCommand(this.UndoDeleteTool, this.UndoDelete);
-            DeleteCommand = new BindingCommand(this.DeleteSequence, this.CanDelete);
-            SelectedToolCommand = new BindingCommand(this.SelectedToolBind, this.CanDo);
+            UndoDeleteCommand = new BindingCommand(this.UndoDeleteTool, this.CanUndoDelete);
+            DeleteCommand = new BindingCommand(this.DeleteTool, this.CanDelete);
+            SelectedToolCommand = new BindingCommand(this.SelectedToolBind, this.CanSelectTool);
             ResetCommand = new BindingCommand(this.LoadDefaultSequence, this.CanReset);
             ResetSelectedToolValuesCommand = new BindingCommand(this.ResetSubToolValues, this.CanResetSubToolValues);
         }
@@ -151,7 +151,7 @@ namespace SensorExpertGUI.ViewModel
         }
 
         /// <summary>
-        /// One-level undo buffer: DeleteSequence fills it, UndoDeleteTool consumes it and sets it
+        /// One-level undo buffer: DeleteTool fills it, UndoDeleteTool consumes it and sets it
         /// back to null, and UndoDeleteCommand is enabled only while it is non-null.
         /// </summary>
         private ToolViewModel LastRemovedTool { get; set; }
@@ -264,46 +264,46 @@ namespace SensorExpertGUI.ViewModel
         /// </summary>
         void IDropTarget.Rearrange(object data, int index)
         {
-            ToolViewModel newvm = SelectedTool;
-            IToolControl newtc = SelectedTool.Tool;
+            ToolViewModel movedTool = SelectedTool;
+            IToolControl movedToolControl = SelectedTool.Tool;
             if (index == -1)
             {
-                newvm = SelectedTool;
+                movedTool = SelectedTool;
                 currentsequence.Remove(SelectedTool);
-                sequence.CurrentSequence.Remove(newtc);
-                currentsequence.Add(newvm);
-                sequence.CurrentSequence.Add(newtc);
+                sequence.CurrentSequence.Remove(movedToolControl);
+                currentsequence.Add(movedTool);
+                sequence.CurrentSequence.Add(movedToolControl);
             }
             else
             {
-                newvm = SelectedTool;
+                movedTool = SelectedTool;
                 currentsequence.Remove(SelectedTool);
-                sequence.CurrentSequence.Remove(newtc);
-                currentsequence.Insert(index, newvm);
-                sequence.CurrentSequence.Insert(index, newtc);
+                sequence.CurrentSequence.Remove(movedToolControl);
+                currentsequence.Insert(index, movedTool);
+                sequence.CurrentSequence.Insert(index, movedToolControl);
             }
             // Reassigning the same collection raises the CurrentSequenceTools notification.
             CurrentSequenceTools = currentsequence;
-            SelectedTool = newvm;
+            SelectedTool = movedTool;
 
             var SequenceEvaluateResult = Sequence.Evaluate();
             SequenceStatus = (FeedBackType)Enum.Parse(typeof(FeedBackType), SequenceEvaluateResult.Key);
             MeasurementDashboardViewModel.Feedback.SetFeedback(SequenceStatus, SequenceEvaluateResult.Value);
         }
 
-        private bool CanDo(object obj)
+        private bool CanSelectTool(object obj)
         {
             return obj != null;
         }
 
         private void SelectedToolBind(object obj)
         {
-            // The parameter must be a ToolViewModel; CanDo only rules out null.
+            // The parameter must be a ToolViewModel; CanSelectTool only rules out null.
             var tvm = (ToolViewModel)obj;
             SelectedTool = tvm;
         }
 
-        private bool UndoDelete(object obj)
+        private bool CanUndoDelete(object obj)
         {
             return LastRemovedTool != null;
         }
@@ -348,7 +348,7 @@ namespace SensorExpertGUI.ViewModel
             return false;
         }
 
-        private void DeleteSequence(object obj)
+        private void DeleteTool(object obj)
         {
             // The index is read before removal so UndoDeleteTool can reinsert at the same slot.
             LastRemovedTool = (ToolViewModel)obj;
