@@ -75,30 +75,29 @@ namespace SensorExpertGUI.Views
                         Y_pos = current_child_transform.Y;
                         var next_child_transform = next_child.TransformToAncestor(this).Transform(new Point(0, 0));
                         //Add Separators between the child with current index 'u' and the child with index 'u+1' and above the end of its line.
-                        var point = //Viewbox -> Grid -> Grid:Tool 
+                        var toolPanel = //Viewbox -> Grid -> Grid:Tool 
                             (VisualTreeHelper.GetChild(VisualTreeHelper.GetChild(VisualTreeHelper.GetChild(child as ListBoxItem, 0), 0), 0) as StackPanel);
-                        currentRow.Add(point);
+                        currentRow.Add(toolPanel);
                         // A different top on the next item means the current item is the last one
                         // on its row.
                         if (Y_pos != next_child_transform.Y)
                         {
                             listOfRows.Add(currentRow);
                             currentRow = new List<StackPanel>();//Reset current list of children for next line.
-                            // Despite its name, this is the first inner StackPanel of the tool
-                            // panel, and its last child is the slot that is made visible at a row
-                            // end.
-                            StackPanel viewbox = (point).Children[0] as StackPanel;
-                            viewbox.Children[viewbox.Children.Count - 1].Visibility = Visibility.Visible;
+                            // The first inner StackPanel of the tool panel; its last child is the
+                            // slot that is made visible at a row end.
+                            StackPanel rowPanel = (toolPanel).Children[0] as StackPanel;
+                            rowPanel.Children[rowPanel.Children.Count - 1].Visibility = Visibility.Visible;
                             //Show separator before "return" arrow
                         }
                     }
                     else //child with index 'u+1' 
                     {
                         //Grid -> Grid:Tool 
-                        var point = (VisualTreeHelper.GetChild(VisualTreeHelper.GetChild(VisualTreeHelper.GetChild(child as ListBoxItem, 0), 0), 0) as StackPanel);
+                        var toolPanel = (VisualTreeHelper.GetChild(VisualTreeHelper.GetChild(VisualTreeHelper.GetChild(child as ListBoxItem, 0), 0), 0) as StackPanel);
                         // The final item always closes the last row, so every stored row is
                         // non-empty and row[0] and row[row.Count - 1] below stay in range.
-                        currentRow.Add(point);
+                        currentRow.Add(toolPanel);
                         listOfRows.Add(currentRow);
 
                     }
