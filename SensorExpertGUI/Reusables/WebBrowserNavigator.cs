@@ -64,7 +64,7 @@ namespace SensorExpertGUI.Reusables
         /// </summary>
         private static void OnCurrentPageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            Frame typedd = (Frame)d;
+            Frame frame = (Frame)d;
 
             try
             {
@@ -74,7 +74,7 @@ namespace SensorExpertGUI.Reusables
                 Uri currentPage = new Uri(Path.Combine(Directory.GetCurrentDirectory(), ((string)e.NewValue)));
                 if ((string)e.NewValue != string.Empty)
                 {
-                    typedd.Navigate(currentPage);
+                    frame.Navigate(currentPage);
                 }
             }
             catch(Exception ex)
