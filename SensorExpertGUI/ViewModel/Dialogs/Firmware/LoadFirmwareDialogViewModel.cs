@@ -117,13 +117,13 @@ namespace SensorExpertGUI.ViewModel.Dialogs.Firmware
         }
 
 
-        public string InsertDot(string stringTemp)
+        public string InsertDot(string version)
         {
             for (int i = 1; i <= 5; i+=2)
             {
-                stringTemp = stringTemp.Insert(i, ".");
+                version = version.Insert(i, ".");
             }
-            return stringTemp;
+            return version;
         }
 
         /// <summary>
