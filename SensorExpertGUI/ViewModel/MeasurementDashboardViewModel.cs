@@ -52,7 +52,7 @@ namespace SensorExpertGUI.ViewModel
         private string currentPort;
         /// <summary>
         /// Snapshot of each toolbelt tool's EnabledMeasurement, recorded in group-then-tool order
-        /// by DisabledToolBlet and replayed by index in EnabledToolBelt, so the toolbelt must keep
+        /// by DisabledToolBelt and replayed by index in EnabledToolBelt, so the toolbelt must keep
         /// the same tools in the same order between the two calls.
         /// </summary>
         private List<bool> tempToolBeltMeasurementTechniqueEnabled = new List<bool>();
@@ -715,10 +715,10 @@ namespace SensorExpertGUI.ViewModel
             MeasurementSequenceViewModel sequence = obj as MeasurementSequenceViewModel;
             if (sequence == null)
             {
-                var objAsMeasurementSequence = (KeyValuePair<object, bool>)obj;
+                var sequenceAndPrompt = (KeyValuePair<object, bool>)obj;
 
-                sequence = objAsMeasurementSequence.Key as MeasurementSequenceViewModel;
-                isUserEntryRequired = objAsMeasurementSequence.Value;
+                sequence = sequenceAndPrompt.Key as MeasurementSequenceViewModel;
+                isUserEntryRequired = sequenceAndPrompt.Value;
             }
 
             var registerSequence = main.GetRegisterSequence(sequence.Sequence);
@@ -945,7 +945,7 @@ const uint32_t seq_afe_unnamed[] = {
                 foreach (var tool in toolGroup.Tools)
                 {
                     // counter walks the flat snapshot in the same group-then-tool order in which
-                    // DisabledToolBlet recorded it; for two groups of 3 and 2 tools, indexes 0 to
+                    // DisabledToolBelt recorded it; for two groups of 3 and 2 tools, indexes 0 to
                     // 2 go to the first group and 3 to 4 to the second.
                     tool.EnabledMeasurement = tempToolBeltMeasurementTechniqueEnabled[counter++];
                 }
@@ -987,7 +987,7 @@ const uint32_t seq_afe_unnamed[] = {
             // measuring. The tools' current enabled flags are saved first, so tools that were
             // already disabled stay disabled after EnabledAllControl.
             DisabledMenuItem();
-            DisabledToolBlet();
+            DisabledToolBelt();
             DisabledWorkArea();
             DisabledSubtool();
             DisabledComboBoxPort();
@@ -1001,7 +1001,7 @@ const uint32_t seq_afe_unnamed[] = {
             EnabledMenu = false;
         }
 
-        private void DisabledToolBlet()
+        private void DisabledToolBelt()
         {
             // Cleared so the snapshot holds only the present state; a second disable without an
             // enable in between would record the already-false flags.
