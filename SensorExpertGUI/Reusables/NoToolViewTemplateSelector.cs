@@ -18,7 +18,6 @@ namespace SensorExpertGUI.Reusables
 
             if (elemnt != null && item != null && item is ToolViewModel)
             {
-                string x = item.GetType().ToString(); 
                 NormalToolViewModel vm = item as NormalToolViewModel; 
                     
                     // NoSubToolView is chosen only when both the ungrouped and the grouped

@@ -38,7 +38,6 @@ namespace SensorExpertGUI.Reusables
                     return elemnt.FindResource("SwitchMatrixContainer") as DataTemplate;
                 }
 
-                string subToolType = item.GetType().ToString(); 
                 // Flattens each group to its sub-tool list. With no groups the result is empty and
                 // NoSubParameters is chosen.
                 List<List<DetailedSubToolViewModel>> nestedSubToolList = (item as NormalToolViewModel).GroupSubToolList.Select(x => x.SubToolList).ToList();
