@@ -24,8 +24,7 @@ namespace SensorExpertGUI.Views
             // throws if FlowRight is absent.
             if (e.NewValue != null)
             {
-                var sb = (Storyboard)this.FindResource("FlowRight");
-                sb.Begin();
+                ((Storyboard)this.FindResource("FlowRight")).Begin();
             }
         }
     }

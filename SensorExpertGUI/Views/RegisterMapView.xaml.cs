@@ -24,8 +24,7 @@ namespace SensorExpertGUI.Views
             // resource makes FindResource throw.
             if (e.NewValue != null)
             {
-                Storyboard sb = (Storyboard)this.FindResource("FlowRight");
-                sb.Begin();
+                ((Storyboard)this.FindResource("FlowRight")).Begin();
             }
         }
     }

@@ -32,8 +32,7 @@ namespace SensorExpertGUI.Views
             {
                 // FindResource searches this control's resources and then its ancestors'
                 // resources, and throws if none is named FlowRight.
-                Storyboard sb = (Storyboard)this.FindResource("FlowRight");
-                sb.Begin();
+                ((Storyboard)this.FindResource("FlowRight")).Begin();
             }
         }
     }
