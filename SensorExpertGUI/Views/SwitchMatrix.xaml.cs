@@ -33,7 +33,7 @@ namespace SensorExpertGUI.Views
             if (obj == null)
                 return null;
             if (obj.GetType() == typeof(SensorExpertGUI.Views.MeasurementDashboardPage))
-                return (SensorExpertGUI.Views.MeasurementDashboardPage)obj;
+                return obj;
             else
             {
                 DependencyObject parent = VisualTreeHelper.GetParent((obj as UIElement));
