@@ -79,8 +79,7 @@ namespace SensorExpertGUI.ViewModel
                     // significant bit. Example: RegisterSize 8 and value 5 give "00000101",
                     // setting cells 5 and 7 to "1".
                     string bin = System.Convert.ToString(register.RegisterValue, 2).PadLeft(register.RegisterSize, '0');
-                    string[] CDA = new string[bin.Length];
-                    for (int i = 0; i < CDA.Length; i++)
+                    for (int i = 0; i < bin.Length; i++)
                     {
                         registerBinValue[i].BitValue = bin[i].ToString();
                     }
