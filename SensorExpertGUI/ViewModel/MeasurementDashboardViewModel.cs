@@ -521,13 +521,11 @@ namespace SensorExpertGUI.ViewModel
         {
             if (hasWindowLoaded == true) // do not display this window if the main window has not loaded
             {
-                string titleMessage = "Update the Firmware on your Board";
-
                 // The dialog receives the shared model and is opened through the dialog service;
                 // its returned result is not used here.
-                LoadFirmwareDialogViewModel dialog = new LoadFirmwareDialogViewModel(this.main, titleMessage, "/SensorPal;component/SensorPal.ico");
+                LoadFirmwareDialogViewModel dialog = new LoadFirmwareDialogViewModel(this.main, "Update the Firmware on your Board", "/SensorPal;component/SensorPal.ico");
 
-                DialogResults result = dialogService.OpenDialog<DialogResults>(dialog);
+                dialogService.OpenDialog<DialogResults>(dialog);
             }
         }
 

@@ -299,8 +299,7 @@ namespace SensorExpertGUI.ViewModel
         private void SelectedToolBind(object obj)
         {
             // The parameter must be a ToolViewModel; CanSelectTool only rules out null.
-            var tvm = (ToolViewModel)obj;
-            SelectedTool = tvm;
+            SelectedTool = (ToolViewModel)obj;
         }
 
         private bool CanUndoDelete(object obj)

@@ -47,8 +47,7 @@ namespace SensorExpertGUI.ViewModel
             }
             catch (Exception)
             {
-                var str = "An error occured while opening the Send Bug Report window.";
-                MeasurementDashboardViewModel.Feedback.SetFeedback(FeedBackType.Error, str, 5000);
+                MeasurementDashboardViewModel.Feedback.SetFeedback(FeedBackType.Error, "An error occured while opening the Send Bug Report window.", 5000);
             }
         }
 
@@ -65,8 +64,7 @@ namespace SensorExpertGUI.ViewModel
             }
             catch (Exception)
             {
-                var str = "An error occured while opening the Send Feedback window.";
-                MeasurementDashboardViewModel.Feedback.SetFeedback(FeedBackType.Error, str, 5000);
+                MeasurementDashboardViewModel.Feedback.SetFeedback(FeedBackType.Error, "An error occured while opening the Send Feedback window.", 5000);
             }
         }
 
